@@ -73,7 +73,8 @@ namespace DraraRex.Controls
 			imgCancel=Utility.LoadImage("DraraRexResources.Images.CancelServerRequest.png");
 			imgHand=Utility.LoadImage("DraraRexResources.Images.Hand0.png");
 			imageAnimatedHand.ImageSize=new Size(imgHand.Width,imgHand.Height);
-			imageAnimatedHand.Images.Add(imgHand);
+			// The list gets its own copy of the first frame: timer1_Tick disposes imgHand.
+			imageAnimatedHand.Images.Add(Utility.LoadImage("DraraRexResources.Images.Hand0.png"));
 			imageAnimatedHand.Images.Add(Utility.LoadImage("DraraRexResources.Images.Hand1.png"));
 			imageAnimatedHand.Images.Add(Utility.LoadImage("DraraRexResources.Images.Hand2.png"));
 			imageAnimatedHand.Images.Add(Utility.LoadImage("DraraRexResources.Images.Hand3.png"));

@@ -57,12 +57,12 @@ namespace DraraRex.Data
         public enum HomeAwayModes
         {
             /// <summary>
-            /// Sent to the server as its position, Home = 0 and Away = 1, so the order must stay as
+            /// Sent to the server as its position, home = 0 and away = 1, so the order must stay as
             /// it is.
             /// </summary>
-            Home,
+            home,
 
-            Away
+            away
         }
         #endregion
 

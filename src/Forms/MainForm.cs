@@ -818,6 +818,8 @@ namespace DraraRex.Forms
             }
             this.ResumeLayout();
             this.ViewMode = viewMode;
+            // A screen hidden while it initialized could not take the focus then.
+            CheckFocus();
         }
 
         private void ctrlProgramDetail_GARLATORemindOrCancel(object sender, Show s)
@@ -2086,6 +2088,18 @@ namespace DraraRex.Forms
 
         private void CheckFocus()
         {
+            // The front visible control is the screen on view, or the proxy control while a
+            // request runs. Its first field gets the keys, or the control itself when it draws
+            // its own fields.
+            foreach (Control c in this.Controls)
+            {
+                if (c.Visible && c != this.AppBar)
+                {
+                    if (!c.SelectNextControl(null, true, true, true, false))
+                        c.Focus();
+                    break;
+                }
+            }
         }
 
         /// <summary>

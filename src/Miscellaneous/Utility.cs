@@ -134,7 +134,7 @@ namespace DraraRex.Miscellaneous
 		/// Milliseconds from 1970-01-01 local time, so values follow the device's clock zone, not
 		/// UTC.
 		/// </summary>
-		public static long GARLATODateTime(DateTime dt, bool roundTime)
+		public static long GARLATODateTime(DateTime dt, bool roundTime = false)
 		{
             DateTime dtStart = new DateTime(1970, 1, 1, 0, 0, 0, 0, DateTimeKind.Local);
 
