@@ -147,15 +147,24 @@ namespace DraraRex.Tests
         /// </summary>
         public App(bool keepProfile = false)
         {
-            if (!keepProfile)
-                File.Delete(CacheFileTool.CalcCacheFileName("profile"));
-            Reflect.SetStatic(typeof(Profile), "_instance", null);
-            Reflect.SetStatic(typeof(Profile), "LoadedFromCache", false);
+            ResetProfile(keepProfile);
 
             Phone = "555" + (1000000 + Interlocked.Increment(ref users));
             Form = new MainForm();
             Form.Show();
             Wait();
+        }
+
+        /// <summary>
+        /// Drops the loaded profile, so the next Profile.Instance reads the cache again, and the
+        /// cache with it unless keepCache.
+        /// </summary>
+        public static void ResetProfile(bool keepCache = false)
+        {
+            if (!keepCache)
+                File.Delete(CacheFileTool.CalcCacheFileName("profile"));
+            Reflect.SetStatic(typeof(Profile), "_instance", null);
+            Reflect.SetStatic(typeof(Profile), "LoadedFromCache", false);
         }
 
         public MainForm.ViewModes View
@@ -204,8 +213,32 @@ namespace DraraRex.Tests
         {
             foreach (Keys key in keys)
             {
+                // The screen is on view, painted, before the user presses a key.
+                control.Refresh();
                 Reflect.Call(control, "OnKeyDown", new KeyEventArgs(key));
                 Wait();
+            }
+        }
+
+        /// <summary>
+        /// Back, as the Back menu items do it.
+        /// </summary>
+        public void Back()
+        {
+            Form.Close();
+            Wait();
+        }
+
+        /// <summary>
+        /// Pumps messages for a while, or until the condition holds.
+        /// </summary>
+        public static void Pump(int milliseconds, Func<bool> until = null)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end && (until == null || !until()))
+            {
+                Application.DoEvents();
+                Thread.Sleep(5);
             }
         }
 

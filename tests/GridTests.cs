@@ -1,0 +1,220 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DraraRex.Controls;
+using DraraRex.Data;
+using DraraRex.Forms;
+using DraraRex.Miscellaneous;
+using Xunit;
+
+namespace DraraRex.Tests
+{
+    /// <summary>
+    /// Jobs 4 to 10 and 22: the listings grid and what is reached from it.
+    /// </summary>
+    [Collection("ui")]
+    public class GridTests
+    {
+        /// <summary>
+        /// Kids Cartoon Land: every show of it belongs to a series.
+        /// </summary>
+        private const int KidsRow = 4;
+
+        [Fact]
+        public void GridMovesPagesJumpsToChannelsAndSwitchesCategories()
+        {
+            using (App app = new App())
+            {
+                app.SetUp();
+                GARLATOGridControl grid = app.Grid;
+                Assert.True(grid.Focused);
+                Assert.Equal("10001", app.Selected().ChannelSourceID);
+
+                app.Press(grid, Keys.Down);
+                Assert.Equal(1, grid.SelectionRow);
+                Assert.Equal("10006", app.Selected().ChannelSourceID);
+
+                // Right steps through the row's shows, then pages the view by an hour.
+                DateTime view = grid.DateCurrentView;
+                for (int i = 0; i < 4 && grid.DateCurrentView == view; i++)
+                    app.Press(grid, Keys.Right);
+                Assert.Equal(view.AddMinutes(60), grid.DateCurrentView);
+                Assert.Equal(Utility.GARLATODateTime(view.AddMinutes(60)), ListingResults.Instance.DateTicks);
+                for (int i = 0; i < 8 && grid.DateCurrentView != view; i++)
+                    app.Press(grid, Keys.Left);
+                Assert.Equal(view, grid.DateCurrentView);
+
+                // Down past the last row reaches the ad, then PAGE DOWN, which loads the next page.
+                while (grid.FocusWindow != GARLATOGridControl.FocusWindows.PageDown)
+                    app.Press(grid, Keys.Down);
+                app.Press(grid, Keys.Down);
+                string[] sources = Profile.Instance.CurrentProfile.SelectedServiceProvider.ChannelSources.ToArray();
+                Assert.Equal(sources[grid.RowsPerPage], grid.Listings.Channels[0].SourceID);
+
+                // Digits jump to a channel two seconds after the last one.
+                app.Press(grid, Keys.D3, Keys.D1);
+                App.Pump(3000, () => Reflect.Field<string>(grid, "JumpToChannel").Length == 0);
+                app.Wait();
+                Assert.Equal("10002", grid.Listings.Channels[0].SourceID);
+                app.Press(grid, Keys.D6, Keys.D1);
+                App.Pump(3000, () => Reflect.Field<string>(grid, "JumpToChannel").Length == 0);
+                Assert.Equal("Channel not found.", app.Messages.Last());
+
+                // M picks Movies on the category bar; Enter runs its search.
+                app.Press(grid, Keys.M, Keys.Enter);
+                Assert.Same(SearchResults.Instance, grid.Listings);
+                Assert.Equal(GARLATOGridControl.Categories.Movies, grid.DataCategory);
+                Assert.Equal(SearchResults.SearchModes.Movies, SearchResults.Instance.SearchMode);
+                Assert.NotEmpty(grid.Listings.Channels);
+                Assert.All(grid.Listings.Channels, c => Assert.StartsWith("Movie", c.Shows[0].Name.Replace("Prime Time ", "")));
+            }
+        }
+
+        [Fact]
+        public void SingleChannelViewAndNextDay()
+        {
+            using (App app = new App())
+            {
+                app.SetUp();
+                app.Press(app.Grid, Keys.Down, Keys.Down);
+                Show selected = app.Selected();
+                app.Click("menuListingsViewPrograms");
+                Assert.Equal(GARLATOGridControl.Categories.SingleChannel, app.Grid.DataCategory);
+                Assert.NotEmpty(ListingResults.Instance.Channels);
+                Assert.All(ListingResults.Instance.Channels, c => Assert.Equal(selected.ChannelSourceID, c.SourceID));
+
+                app.Selected();
+                app.Click("menuListingsNextDay");
+                DateTime tomorrow = DateTime.Today.AddDays(1);
+                Assert.Equal(tomorrow, app.Grid.DateCurrentView);
+                Assert.Equal(tomorrow, ListingResults.Instance.Channels[0].Shows[0].StartDate);
+                Assert.All(ListingResults.Instance.Channels, c => Assert.Equal(selected.ChannelSourceID, c.SourceID));
+            }
+        }
+
+        [Fact]
+        public void OpeningAShowFetchesItsDescriptionForTheDetailScreen()
+        {
+            using (App app = new App())
+            {
+                app.SetUp();
+                Show selected = app.Selected();
+                Assert.Equal("", selected.Description);
+                app.Press(app.Grid, Keys.Enter);
+
+                Assert.Equal(MainForm.ViewModes.ProgramDetail, app.View);
+                ProgramDetailControl detail = app.Field<ProgramDetailControl>("ctrlProgramDetail");
+                Assert.Same(selected, detail.Info.CurrentProgram);
+                Assert.Same(selected, detail.panelFooter.CurrentShow);
+                Assert.NotEqual("", selected.Description);
+                Assert.Equal("10001", detail.Info.CurrentChannel.SourceID);
+            }
+        }
+
+        [Fact]
+        public void RemindingASeriesMarksTheGridFillsTheWatchListAndCancelsFromTheDetailFooter()
+        {
+            using (App app = new App())
+            {
+                app.SetUp();
+                for (int i = 0; i < KidsRow; i++)
+                    app.Press(app.Grid, Keys.Down);
+                Show show = app.Selected();
+                app.Answer(DialogResult.Yes);
+                app.Click("menuListingsRemind");
+                Assert.Contains("for all programs within this series", app.Messages.Last());
+                ListingsServer.Reminder reminder = app.User.Reminders.Single();
+                Assert.Equal(int.Parse(show.ProgramID), reminder.ProgramID);
+                Assert.True(reminder.All);
+
+                // Reloaded from the server, the show carries the reminder mark.
+                app.Press(app.Grid, Keys.A, Keys.Enter);
+                Assert.True(ListingResults.Instance.Channels.SelectMany(c => c.Shows).Single(s => s.ProgramID == show.ProgramID).HasRemind);
+
+                app.Click("menuListingsMain");
+                app.Choose(2);
+                Assert.Equal(GARLATOGridControl.Categories.WatchList, app.Grid.Category);
+                Assert.Contains(WatchListResults.Instance.Channels, c => c.Shows[0].ProgramID == show.ProgramID);
+                Assert.All(WatchListResults.Instance.Channels, c => Assert.Equal(show.SeriesID, c.Shows[0].SeriesID));
+
+                app.Press(app.Grid, Keys.Enter);
+                Assert.Equal(MainForm.ViewModes.ProgramDetail, app.View);
+                ProgramDetailControl detail = app.Field<ProgramDetailControl>("ctrlProgramDetail");
+                Assert.True(detail.Info.CurrentProgram.HasRemind);
+                app.Answer(DialogResult.Yes);
+                app.Press(detail.panelFooter, Keys.Enter);
+                Assert.Contains("cancel all reminders", app.Messages.Last());
+                Assert.Empty(app.User.Reminders);
+                Assert.False(detail.Info.CurrentProgram.HasRemind);
+            }
+        }
+
+        [Fact]
+        public void ForwardToFriendFromTheDetailFooter()
+        {
+            using (App app = new App())
+            {
+                app.SetUp();
+                Show show = app.Selected();
+                app.Press(app.Grid, Keys.Enter);
+                ProgramDetailControl detail = app.Field<ProgramDetailControl>("ctrlProgramDetail");
+                app.Press(detail.panelFooter, Keys.Right, Keys.Enter);
+                Assert.Equal(MainForm.ViewModes.ForwardToFriend, app.View);
+
+                ForwardToFriendControl forward = app.Field<ForwardToFriendControl>("ctrlForwardToFriend");
+                forward.textPhone.Text = "5550001111";
+                forward.textMessage.Text = "Watch this " + app.Phone;
+                app.Click("menuForwardToFriendForward");
+
+                Assert.Equal(MainForm.ViewModes.ProgramDetail, app.View);
+                string line = File.ReadAllLines(Path.Combine(App.DataFolder, "friend.log")).Last();
+                Assert.Contains(app.Phone + "\t5550001111\t" + show.ProgramID + "\t" + show.Name, line);
+                Assert.EndsWith("Watch this " + app.Phone, line);
+            }
+        }
+
+        [Fact]
+        public void FavoritesAddedAndDroppedFromTheGridMenu()
+        {
+            using (App app = new App())
+            {
+                app.SetUp();
+                app.Selected();
+                app.Click("menuListingsAddFavorites");
+                Assert.Equal("This channel has been added to your Favorite Channels", app.Messages.Last());
+                app.Press(app.Grid, Keys.Down, Keys.Down);
+                app.Selected();
+                app.Click("menuListingsAddFavorites");
+                Assert.Equal(new[] { "10001", "10007" }, app.User.HomeFavorites.OrderBy(id => id));
+
+                app.Press(app.Grid, Keys.F, Keys.Enter);
+                Assert.Equal(GARLATOGridControl.Categories.Favorites, app.Grid.DataCategory);
+                Assert.Equal(new[] { "10001", "10007" }, app.Grid.Listings.Channels.Select(c => c.SourceID));
+
+                app.Selected();
+                app.Click("menuListingsAddFavorites");
+                Assert.Equal("This channel has been dropped from your Favorite Channels", app.Messages.Last());
+                Assert.Equal(new[] { "10007" }, app.User.HomeFavorites);
+                Assert.False(Profile.Instance.HomeDetail.SelectedServiceProvider.Channels["10001"].Favorite);
+            }
+        }
+
+        [Fact]
+        public void TheDailyAdIsDownloadedBeforeListingsAndShownInTheGrid()
+        {
+            Reflect.SetField(UpdateDefaultAdvertisement.Instance, "DateLastLoaded", DateTime.MinValue);
+            UpdateDefaultAdvertisement.Instance.Image = null;
+            using (App app = new App())
+            {
+                app.SetUp();
+                Image ad = UpdateDefaultAdvertisement.Instance.Image;
+                Assert.Equal(new Size(215, 34), ad.Size);
+                app.Grid.Refresh();
+                Assert.Same(ad, Reflect.Field<Bitmap>(app.Grid, "DefaultAdv"));
+                Assert.False(UpdateDefaultAdvertisement.Instance.Initialize());
+            }
+        }
+    }
+}
