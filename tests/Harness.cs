@@ -213,9 +213,12 @@ namespace DraraRex.Tests
         {
             foreach (Keys key in keys)
             {
-                // The screen is on view, painted, before the user presses a key.
+                // The screen is on view, painted, before the user presses a key. As in the
+                // message loop, a key the control does not take as input is a dialog key.
                 control.Refresh();
-                Reflect.Call(control, "OnKeyDown", new KeyEventArgs(key));
+                Message m = Message.Create(control.Handle, 0x0100, (IntPtr)key, IntPtr.Zero);
+                if (control.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                    Reflect.Call(control, "OnKeyDown", new KeyEventArgs(key));
                 Wait();
             }
         }

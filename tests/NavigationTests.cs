@@ -109,9 +109,10 @@ namespace DraraRex.Tests
                     RenderedListControl page = Reflect.Field<RenderedListControl>(app.Field<PageOneControl>("ctrlPageOne"), "rlPageOne");
                     page.SupportRenderedListHandler.SetSelectedIndex(0);
                     Reflect.Call(page, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                    ProxyControl proxy = app.Field<ProxyControl>("ProxyControl");
+                    Assert.True(proxy.Focused);
                     App.Pump(500);
 
-                    ProxyControl proxy = app.Field<ProxyControl>("ProxyControl");
                     Assert.True(proxy.Visible);
                     Assert.Single(app.Field<Queue<ServerRequest>>("ServerRequests"));
 

@@ -2056,10 +2056,10 @@ namespace DraraRex.Forms
             {
                 // Capture and focus go to the proxy control while a request runs, so input does
                 // not reach the view underneath.
-                this.ProxyControl.Capture = true;
                 this.ProxyControl.BringToFront();
-                this.ProxyControl.Focus();
                 this.ProxyControl.Visible = true;
+                this.ProxyControl.Capture = true;
+                this.ProxyControl.Focus();
                 ProxyServerBase server = new ProxyServerBase();
                 ServerRequest r = ServerRequests.Dequeue();
                 // The request's Tag travels on the control and comes back in the completion
@@ -2139,6 +2139,24 @@ namespace DraraRex.Forms
                 }
                 ServerRequests.Enqueue(r);
             }
+        }
+
+        /// <summary>
+        /// The painted screens, the grid among them, move their own selection on the arrow keys,
+        /// so the arrow keys go on to the focused control instead of moving the focus between
+        /// the form's controls.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            switch (keyData & Keys.KeyCode)
+            {
+                case Keys.Up:
+                case Keys.Down:
+                case Keys.Left:
+                case Keys.Right:
+                    return false;
+            }
+            return base.ProcessDialogKey(keyData);
         }
 
         protected override void Dispose(bool disposing)
