@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
@@ -124,6 +125,13 @@ namespace DraraRex.Tests
                     Assert.Empty(app.Field<Queue<ServerRequest>>("ServerRequests"));
                     Assert.Equal(MainForm.ViewModes.PageOne, app.View);
                     Assert.True(focusedOnCancel);
+
+                    // The cancelled request still completes, with an error box; the screen keeps the keys.
+                    System.Threading.Thread worker = Reflect.Field<System.Threading.Thread>(proxy, "workerThread");
+                    App.Pump(10000, () => !worker.IsAlive);
+                    app.Wait();
+                    Assert.Equal("General Error Processing Results", app.Messages.Last());
+                    Assert.True(page.Focused);
                 }
                 finally
                 {

@@ -1392,6 +1392,9 @@ namespace DraraRex.Forms
                     }
                 }
             }
+            // The hidden proxy control and any message box above took the focus: the screen on
+            // view, or the next request's proxy control, gets it back.
+            CheckFocus();
             if (Profile.Instance.IsDirty())
             {
                 Profile.SaveToCache();
@@ -2090,12 +2093,16 @@ namespace DraraRex.Forms
         {
             // The front visible control is the screen on view, or the proxy control while a
             // request runs. Its first field gets the keys, or the control itself when it draws
-            // its own fields.
+            // its own fields. The field is focused even when it already is the screen's active
+            // control: a message box may have taken the focus from it.
             foreach (Control c in this.Controls)
             {
                 if (c.Visible && c != this.AppBar)
                 {
-                    if (!c.SelectNextControl(null, true, true, true, false))
+                    ContainerControl screen = c as ContainerControl;
+                    if (screen != null && screen.SelectNextControl(null, true, true, true, false))
+                        screen.ActiveControl.Focus();
+                    else
                         c.Focus();
                     break;
                 }
