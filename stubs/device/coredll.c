@@ -3,9 +3,11 @@
  * (Utility, GARLATOTextBox, GARLATOComboBox, Win32Helper). Built into libcoredll.so and
  * libsms.so beside the exe, where Mono finds them. The platform type is "PocketPC" unless
  * DEVICE_PLATFORM_TYPE asks for another ("SmartPhone"); the device name is fixed; the phone
- * number comes from DEVICE_PHONE_NUMBER, and without it SmsGetPhoneNumber fails. Everything
- * else does nothing and returns 0: no window system, power manager or drawing stands behind it.
+ * number comes from DEVICE_PHONE_NUMBER, and without it SmsGetPhoneNumber fails. GradientFill
+ * draws for real through libgdiplus (Mono's own System.Drawing library, loaded at run time).
+ * Everything else does nothing and returns 0: no window system or power manager stands behind it.
  */
+#include <dlfcn.h>
 #include <stdlib.h>
 #include <string.h>
 
@@ -56,4 +58,85 @@ int PostMessage(void *window, unsigned int message, unsigned int wParam, unsigne
 void *SendMessage(void *window, unsigned int message, unsigned int wParam, unsigned int lParam) { return NULL; }
 void *GetCapture(void) { return NULL; }
 void *GetWindow(void *window, int command) { return NULL; }
-int GradientFill(void *hdc, void *vertices, unsigned int vertexCount, void *mesh, unsigned int meshCount, unsigned int mode) { return 0; }
+
+#define GRADIENT_FILL_RECT_H 0
+#define GRADIENT_FILL_RECT_V 1
+
+typedef struct { int x; int y; unsigned short red, green, blue, alpha; } TRIVERTEX;
+typedef struct { unsigned int upperLeft; unsigned int lowerRight; } GRADIENT_RECT;
+typedef struct { float x; float y; } POINTF;
+
+typedef int (*GdipGraphicsDC)(void *graphics, void **hdc);
+typedef int (*GdipReleaseGraphicsDC)(void *graphics, void *hdc);
+typedef int (*GdipCreateLineBrushFunc)(const POINTF *point1, const POINTF *point2, unsigned int color1, unsigned int color2, int wrapMode, void **brush);
+typedef int (*GdipFillRectangleIFunc)(void *graphics, void *brush, int x, int y, int width, int height);
+typedef int (*GdipDeleteBrushFunc)(void *brush);
+
+/* A TRIVERTEX colour as GDI+ ARGB, opaque: each channel's byte is the high half of its 16 bits. */
+static unsigned int argb(const TRIVERTEX *v)
+{
+    return 0xFF000000u | ((unsigned int)(v->red >> 8) << 16) | ((unsigned int)(v->green >> 8) << 8) | (unsigned int)(v->blue >> 8);
+}
+
+/*
+ * Under Mono the handle Graphics.GetHdc() gives is the libgdiplus graphics object itself, which
+ * answers every call with ObjectBusy while the handle is out. So the graphics is given back, each
+ * rectangle is filled with a linear gradient from its upper-left to its lower-right vertex (across
+ * for RECT_H, down for RECT_V), and the handle is taken again for the caller's ReleaseHdc.
+ */
+int GradientFill(void *hdc, void *vertices, unsigned int vertexCount, void *mesh, unsigned int meshCount, unsigned int mode)
+{
+    static void *gdiplus = NULL;
+    GdipGraphicsDC getDC;
+    GdipReleaseGraphicsDC releaseDC;
+    GdipCreateLineBrushFunc createLineBrush;
+    GdipFillRectangleIFunc fillRectangle;
+    GdipDeleteBrushFunc deleteBrush;
+    const TRIVERTEX *v = (const TRIVERTEX *)vertices;
+    const GRADIENT_RECT *rects = (const GRADIENT_RECT *)mesh;
+    void *graphics = hdc;
+    int drawn = 0;
+    unsigned int i;
+
+    if (hdc == NULL || v == NULL || rects == NULL || (mode != GRADIENT_FILL_RECT_H && mode != GRADIENT_FILL_RECT_V))
+        return 0;
+    if (gdiplus == NULL)
+        gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
+    if (gdiplus == NULL)
+        return 0;
+    getDC = (GdipGraphicsDC)dlsym(gdiplus, "GdipGetDC");
+    releaseDC = (GdipReleaseGraphicsDC)dlsym(gdiplus, "GdipReleaseDC");
+    createLineBrush = (GdipCreateLineBrushFunc)dlsym(gdiplus, "GdipCreateLineBrush");
+    fillRectangle = (GdipFillRectangleIFunc)dlsym(gdiplus, "GdipFillRectangleI");
+    deleteBrush = (GdipDeleteBrushFunc)dlsym(gdiplus, "GdipDeleteBrush");
+    if (getDC == NULL || releaseDC == NULL || createLineBrush == NULL || fillRectangle == NULL || deleteBrush == NULL)
+        return 0;
+    if (releaseDC(graphics, hdc) != 0)
+        return 0;
+
+    for (i = 0; i < meshCount; i++)
+    {
+        const TRIVERTEX *from, *to;
+        POINTF start, end;
+        void *brush = NULL;
+
+        if (rects[i].upperLeft >= vertexCount || rects[i].lowerRight >= vertexCount)
+            continue;
+        from = &v[rects[i].upperLeft];
+        to = &v[rects[i].lowerRight];
+        if (to->x <= from->x || to->y <= from->y)
+            continue;
+        start.x = (float)from->x;
+        start.y = (float)from->y;
+        end.x = (mode == GRADIENT_FILL_RECT_H) ? (float)to->x : start.x;
+        end.y = (mode == GRADIENT_FILL_RECT_V) ? (float)to->y : start.y;
+        if (createLineBrush(&start, &end, argb(from), argb(to), 0, &brush) != 0)
+            continue;
+        if (fillRectangle(graphics, brush, from->x, from->y, to->x - from->x, to->y - from->y) == 0)
+            drawn = 1;
+        deleteBrush(brush);
+    }
+
+    getDC(graphics, &hdc);
+    return drawn;
+}
