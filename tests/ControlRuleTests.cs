@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using DraraRex.Controls;
 using DraraRex.Controls.Rendered_List_Handlers;
 using DraraRex.Data;
+using DraraRex.Forms;
 using DraraRex.Miscellaneous;
 using Xunit;
 
@@ -131,8 +132,10 @@ namespace DraraRex.Tests
         {
             App.ResetProfile();
             using (MessageBoxes boxes = new MessageBoxes())
+            using (MainForm form = new MainForm())
             using (LocationControl location = new LocationControl())
             {
+                form.Controls.Add(location);
                 location.Detail = Profile.Instance.AwayDetail;
                 location.Detail.ProfileZIP = "10001";
                 location.Initialize();

@@ -72,10 +72,13 @@ namespace DraraRex.Tests
                 Assert.Equal(MainForm.ViewModes.SettingsLocation, app.View);
                 Assert.Equal("502", Profile.Instance.AwayDetail.SelectedServiceID);
 
-                // Answering No puts the away location back as it was.
+                // Answering No puts the away location back as it was, also after Back from the
+                // provider screen.
                 app.Press(settings, Keys.Enter);
                 Reflect.Field<TextBox>(location, "textZIP").Text = "90210";
                 Reflect.Field<ComboBox>(location, "comboBoxServiceType").SelectedIndex = 2;
+                app.Click("menuLocationNext");
+                app.Click("menuSelectProviderBack");
                 app.Click("menuLocationNext");
                 app.Answer(DialogResult.No);
                 app.Click("menuSelectProviderDone");

@@ -55,16 +55,22 @@ namespace DraraRex.Controls
 
         /// <summary>
         /// Makes Detail's profile the current one, keeps its values for an undo and fills the
-        /// fields from it.
+        /// fields from it. Shown again by Back from the provider screen, it keeps the values it
+        /// took when it was opened.
         /// </summary>
         public void Initialize()
         {
             Profile.Instance.CurrentProfileName = Detail.ProfileName;
 
-            SavedZIP = Detail.ProfileZIP;
-            SavedServiceType = Detail.ProfileServiceType;
-            SavedServiceID = Detail.SelectedServiceID;
-            SavedProviders = new List<ServiceProvider>(Detail.Providers);
+            // MainForm's ViewMode is still the screen being left.
+            MainForm.ViewModes previousMode = ((MainForm)this.Parent).ViewMode;
+            if (previousMode != MainForm.ViewModes.SelectHomeProvider && previousMode != MainForm.ViewModes.SelectAwayProvider)
+            {
+                SavedZIP = Detail.ProfileZIP;
+                SavedServiceType = Detail.ProfileServiceType;
+                SavedServiceID = Detail.SelectedServiceID;
+                SavedProviders = new List<ServiceProvider>(Detail.Providers);
+            }
 
             if (Detail.IsHomeProfile)
             {
