@@ -43,8 +43,9 @@ namespace DraraRex.Tests
                 Assert.All(SearchResults.Instance.Channels, c => Assert.Equal("Zebra Patrol", c.Shows[0].Name));
                 Assert.Equal(new[] { "10003", "10006", "10015" }, SearchResults.Instance.Channels.Select(c => c.SourceID).Distinct().OrderBy(id => id));
 
-                // A keyword matches episode titles and descriptions too.
+                // A keyword matches episode titles and descriptions too. A new search shows today.
                 SearchFor(app, 1, "lighthouse");
+                Assert.Equal(Utility.GARLATORoundDateTime(DateTime.Now), app.Grid.DateCurrentView);
                 Assert.Equal(SearchResults.SearchModes.Keyword, SearchResults.Instance.SearchMode);
                 app.Click("menuListingsNextDay");
                 Assert.Equal(3, SearchResults.Instance.Channels.Count);
@@ -85,6 +86,7 @@ namespace DraraRex.Tests
                 app.Click("menuSearchSearch");
                 Assert.Equal("Please select a valid date and time.", app.Messages.Last());
                 Assert.Equal(MainForm.ViewModes.SearchByDateTime, app.View);
+                Assert.True(search.Focused);
             }
         }
     }

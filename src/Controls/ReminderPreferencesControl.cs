@@ -29,13 +29,11 @@ namespace DraraRex.Controls
         {
             InitializeComponent();
 
-            RemindAllHandler.AlignItems = StringAlignment.Near;
             RemindAllHandler.AddString("New episodes only");
             RemindAllHandler.AddString("All episodes");
             rlRemindAll.SupportRenderedListHandler = RemindAllHandler;
             rlRemindAll.RCParent = this;
 
-            NotifyHandler.AlignItems = StringAlignment.Near;
             NotifyHandler.AddString("When the episode begins");
             NotifyHandler.AddString("15 minutes before");
             NotifyHandler.AddString("30 minutes before");

@@ -1335,6 +1335,7 @@ namespace DraraRex.Forms
                             ctrlGrid.Listings = SearchResults.Instance;
                             ctrlGrid.DataCategory = GARLATOGridControl.Categories.Search;
                             ctrlGrid.Category = GARLATOGridControl.Categories.Search;
+                            ctrlGrid.DateCurrentView = Utility.GARLATORoundDateTime(DateTime.Now);
                             SetViewMode(ViewModes.GridListings);
                             break;
                         // The grid view is shown first and then pointed at the lineup and date
@@ -1631,6 +1632,7 @@ namespace DraraRex.Forms
                     if (ctrlSearchDateTime.SearchDate < Utility.GARLATORoundDateTime(DateTime.Now))
                     {
                         Utility.DisplayError("Please select a valid date and time.");
+                        CheckFocus();
                     }
                     else
                     {
@@ -2023,7 +2025,7 @@ namespace DraraRex.Forms
             this.ctrlMessage.Message = strMessage;
             this.ctrlMessage.BringToFront();
             this.ctrlMessage.Visible = true;
-            this.ctrlMessage.Update();
+            Application.DoEvents();
             System.Threading.Thread.Sleep(2000);
             this.ctrlMessage.Visible = false;
 
