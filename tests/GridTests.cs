@@ -61,6 +61,7 @@ namespace DraraRex.Tests
                 app.Press(grid, Keys.D6, Keys.D1);
                 App.Pump(3000, () => Reflect.Field<string>(grid, "JumpToChannel").Length == 0);
                 Assert.Equal("Channel not found.", app.Messages.Last());
+                Assert.True(grid.Focused);
 
                 // M picks Movies on the category bar; Enter runs its search.
                 app.Press(grid, Keys.M, Keys.Enter);
@@ -138,6 +139,17 @@ namespace DraraRex.Tests
                 Assert.Equal(GARLATOGridControl.Categories.WatchList, app.Grid.Category);
                 Assert.Contains(WatchListResults.Instance.Channels, c => c.Shows[0].ProgramID == show.ProgramID);
                 Assert.All(WatchListResults.Instance.Channels, c => Assert.Equal(show.SeriesID, c.Shows[0].SeriesID));
+
+                // PAGE DOWN shows the rows past the first page, PAGE UP the first page again.
+                while (app.Grid.FocusWindow != GARLATOGridControl.FocusWindows.PageDown)
+                    app.Press(app.Grid, Keys.Down);
+                app.Press(app.Grid, Keys.Enter);
+                Assert.Equal(app.Grid.RowsPerPage, WatchListResults.Instance.RowNumber);
+                while (app.Grid.FocusWindow != GARLATOGridControl.FocusWindows.PageUp)
+                    app.Press(app.Grid, Keys.Up);
+                app.Press(app.Grid, Keys.Enter);
+                Assert.Equal(0, WatchListResults.Instance.RowNumber);
+                app.Press(app.Grid, Keys.Down);
 
                 app.Press(app.Grid, Keys.Enter);
                 Assert.Equal(MainForm.ViewModes.ProgramDetail, app.View);

@@ -1486,8 +1486,8 @@ namespace DraraRex.Controls
 			}
 			else
 			{
-				//If we're viewing search results page better
-				SearchResults.Instance.GetPreviousPage(RowsPerPage);
+				//If we're viewing search results or the watch list page better
+				Listings.RowNumber=Math.Max(Listings.RowNumber-RowsPerPage,0);
 				Invalidate();
 			}
 		}
@@ -1509,8 +1509,9 @@ namespace DraraRex.Controls
 			}
 			else
 			{
-				//If we're viewing search results page better
-				SearchResults.Instance.GetNextPage(RowsPerPage);
+				//If we're viewing search results or the watch list page better
+				if((Listings.RowNumber+RowsPerPage)<Listings.Channels.Count)
+					Listings.RowNumber+=RowsPerPage;
 				Invalidate();
 			}
 		}
@@ -1927,6 +1928,7 @@ namespace DraraRex.Controls
 			}
 			//No channel found
 			Utility.DisplayError("Channel not found.");
+			this.Focus();
 		}
 		#endregion
 
