@@ -1487,7 +1487,7 @@ namespace DraraRex.Controls
 			else
 			{
 				//If we're viewing search results or the watch list page better
-				Listings.RowNumber=Math.Max(Listings.RowNumber-RowsPerPage,0);
+				Listings.GetPreviousPage(RowsPerPage);
 				Invalidate();
 			}
 		}
@@ -1510,8 +1510,7 @@ namespace DraraRex.Controls
 			else
 			{
 				//If we're viewing search results or the watch list page better
-				if((Listings.RowNumber+RowsPerPage)<Listings.Channels.Count)
-					Listings.RowNumber+=RowsPerPage;
+				Listings.GetNextPage(RowsPerPage);
 				Invalidate();
 			}
 		}

@@ -139,42 +139,6 @@ namespace DraraRex.Data
         }
 
         /// <summary>
-        /// Updates the row number so that the next group
-        /// of rows is retrieved from the server.
-        /// </summary>
-        /// <param name="rows">The number of rows in the 
-        /// current grid configuration.</param>
-        public void GetNextPage(int rows)
-        {
-            // Move forward only while the new start row stays inside the loaded Channels list. For
-            // example, RowNumber 10, rows 5 and 15 channels gives 15 >= 15, so RowNumber stays at
-            // 10.
-            if ((RowNumber + rows) >= Channels.Count)
-            {
-                return;
-            }
-            
-            RowNumber += rows;
-        }
-
-        /// <summary>
-        /// Updates the row number so that the server response
-        /// is the previous group of rows.
-        /// </summary>
-        /// <param name="rows">The number of rows in the current grid.</param>
-        public void GetPreviousPage(int rows)
-        {
-            // Clamped so the start row never goes below zero. For example, RowNumber 3 with rows 5
-            // gives -2, which becomes 0.
-            RowNumber -= rows;
-
-            if (RowNumber < 0)
-            {
-                RowNumber = 0;
-            }
-        }
-
-        /// <summary>
         /// Returns the URL for the specified class.
         /// </summary>
         /// <returns>The string URL for the object.</returns>

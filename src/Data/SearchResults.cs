@@ -153,7 +153,7 @@ namespace DraraRex.Data
         /// </summary>
         /// <param name="rows">The number of rows in the 
         /// current grid configuration.</param>
-        public void GetNextPage(int rows)
+        public override void GetNextPage(int rows)
         {
             // Advance only while the new start row is still below the number of loaded rows. For
             // example, RowNumber 20, rows 10 and 25 channels gives 30 >= 25, so no change.
@@ -169,7 +169,7 @@ namespace DraraRex.Data
         /// is the previous group of rows.
         /// </summary>
         /// <param name="rows">The number of rows in the current grid.</param>
-        public void GetPreviousPage(int rows)
+        public override void GetPreviousPage(int rows)
         {
             // Clamped at zero. For example, RowNumber 4 with rows 10 becomes 0, not -6.
             RowNumber -= rows;

@@ -78,6 +78,31 @@ static unsigned int argb(const TRIVERTEX *v)
     return 0xFF000000u | ((unsigned int)(v->red >> 8) << 16) | ((unsigned int)(v->green >> 8) << 8) | (unsigned int)(v->blue >> 8);
 }
 
+static GdipGraphicsDC getDC;
+static GdipReleaseGraphicsDC releaseDC;
+static GdipCreateLineBrushFunc createLineBrush;
+static GdipFillRectangleIFunc fillRectangle;
+static GdipDeleteBrushFunc deleteBrush;
+
+/* Opens libgdiplus and looks up its functions on the first call; nonzero when all are there. */
+static int load_gdiplus(void)
+{
+    static void *gdiplus = NULL;
+
+    if (gdiplus == NULL)
+    {
+        gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
+        if (gdiplus == NULL)
+            return 0;
+        getDC = (GdipGraphicsDC)dlsym(gdiplus, "GdipGetDC");
+        releaseDC = (GdipReleaseGraphicsDC)dlsym(gdiplus, "GdipReleaseDC");
+        createLineBrush = (GdipCreateLineBrushFunc)dlsym(gdiplus, "GdipCreateLineBrush");
+        fillRectangle = (GdipFillRectangleIFunc)dlsym(gdiplus, "GdipFillRectangleI");
+        deleteBrush = (GdipDeleteBrushFunc)dlsym(gdiplus, "GdipDeleteBrush");
+    }
+    return getDC != NULL && releaseDC != NULL && createLineBrush != NULL && fillRectangle != NULL && deleteBrush != NULL;
+}
+
 /*
  * Under Mono the handle Graphics.GetHdc() gives is the libgdiplus graphics object itself, which
  * answers every call with ObjectBusy while the handle is out. So the graphics is given back, each
@@ -86,12 +111,6 @@ static unsigned int argb(const TRIVERTEX *v)
  */
 int GradientFill(void *hdc, void *vertices, unsigned int vertexCount, void *mesh, unsigned int meshCount, unsigned int mode)
 {
-    static void *gdiplus = NULL;
-    GdipGraphicsDC getDC;
-    GdipReleaseGraphicsDC releaseDC;
-    GdipCreateLineBrushFunc createLineBrush;
-    GdipFillRectangleIFunc fillRectangle;
-    GdipDeleteBrushFunc deleteBrush;
     const TRIVERTEX *v = (const TRIVERTEX *)vertices;
     const GRADIENT_RECT *rects = (const GRADIENT_RECT *)mesh;
     void *graphics = hdc;
@@ -100,18 +119,7 @@ int GradientFill(void *hdc, void *vertices, unsigned int vertexCount, void *mesh
 
     if (hdc == NULL || v == NULL || rects == NULL || (mode != GRADIENT_FILL_RECT_H && mode != GRADIENT_FILL_RECT_V))
         return 0;
-    if (gdiplus == NULL)
-        gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
-    if (gdiplus == NULL)
-        return 0;
-    getDC = (GdipGraphicsDC)dlsym(gdiplus, "GdipGetDC");
-    releaseDC = (GdipReleaseGraphicsDC)dlsym(gdiplus, "GdipReleaseDC");
-    createLineBrush = (GdipCreateLineBrushFunc)dlsym(gdiplus, "GdipCreateLineBrush");
-    fillRectangle = (GdipFillRectangleIFunc)dlsym(gdiplus, "GdipFillRectangleI");
-    deleteBrush = (GdipDeleteBrushFunc)dlsym(gdiplus, "GdipDeleteBrush");
-    if (getDC == NULL || releaseDC == NULL || createLineBrush == NULL || fillRectangle == NULL || deleteBrush == NULL)
-        return 0;
-    if (releaseDC(graphics, hdc) != 0)
+    if (!load_gdiplus() || releaseDC(graphics, hdc) != 0)
         return 0;
 
     for (i = 0; i < meshCount; i++)
