@@ -122,6 +122,9 @@ namespace DraraRex.Tests
                 app.SetUp();
                 for (int i = 0; i < KidsRow; i++)
                     app.Press(app.Grid, Keys.Down);
+                // Zebra Patrol airs three times a day, so its week fills more than one page.
+                for (int i = 0; i < 60 && app.Selected().Name != "Zebra Patrol"; i++)
+                    app.Press(app.Grid, Keys.Right);
                 Show show = app.Selected();
                 app.Answer(DialogResult.Yes);
                 app.Click("menuListingsRemind");
