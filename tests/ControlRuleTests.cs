@@ -20,7 +20,7 @@ namespace DraraRex.Tests
     public class ControlRuleTests
     {
         [Fact]
-        public void TheGridRefusesToGoBeforeTheCurrentHalfHourAndStepsSearchesByDay()
+        public void TheGridPagesBackButNotBeforeTheCurrentHalfHourAndStepsSearchesByDay()
         {
             DateTime now = Utility.GARLATORoundDateTime(DateTime.Now);
             ListingResultsBase listings = new ListingResultsBase();
@@ -51,6 +51,21 @@ namespace DraraRex.Tests
                 Assert.Equal(now, grid.DateCurrentView);
                 Assert.False(grid.GridMoveLeft());
                 Assert.Equal(2, updates.Count);
+
+                // At the view start Left pages back, also when the show before began earlier.
+                DateTime later = now.AddHours(2);
+                channel.Shows.Clear();
+                foreach (int minutes in new[] { -60, 0 })
+                {
+                    Show s = new Show();
+                    s.StartDate = later.AddMinutes(minutes);
+                    s.Duration = 60;
+                    channel.Shows.Add(s);
+                }
+                grid.InitializeSettings(GARLATOGridControl.Categories.All, listings, later);
+                Assert.True(grid.GridMoveLeft());
+                Assert.Equal(later.AddHours(-1), grid.DateCurrentView);
+                Assert.Equal(3, updates.Count);
             }
         }
 

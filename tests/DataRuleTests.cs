@@ -253,7 +253,7 @@ namespace DraraRex.Tests
                 Assert.True(server.Process(url, "V1D10,x^5551234567"));
                 thread.Join();
                 Assert.True(server.Success);
-                Assert.Equal(body, server.dataStream.ToArray().Take(body.Length));
+                Assert.Equal(body, server.dataStream.ToArray());
 
                 Assert.Equal("", HotListTVShows.Instance.ProcessResults(server.dataStream));
                 Assert.Equal(700, HotListTVShows.Instance.Titles.Count);

@@ -70,6 +70,17 @@ namespace DraraRex.Tests
                 Assert.Equal(SearchResults.SearchModes.Movies, SearchResults.Instance.SearchMode);
                 Assert.NotEmpty(grid.Listings.Channels);
                 Assert.All(grid.Listings.Channels, c => Assert.StartsWith("Movie", c.Shows[0].Name.Replace("Prime Time ", "")));
+
+                // A tap on a row of a later page picks the show drawn there.
+                app.Click("menuListingsNextDay");
+                while (grid.FocusWindow != GARLATOGridControl.FocusWindows.PageDown)
+                    app.Press(grid, Keys.Down);
+                app.Press(grid, Keys.Enter);
+                Assert.Equal(grid.RowsPerPage, grid.Listings.RowNumber);
+                grid.Refresh();
+                Rectangle rcGrid = Reflect.Field<Rectangle>(grid, "rcGrid");
+                Reflect.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, rcGrid.X + 5, rcGrid.Y + 1, 0));
+                Assert.Same(grid.Listings.Channels[grid.RowsPerPage].Shows[0], grid.SelectedProgram);
             }
         }
 
@@ -92,6 +103,13 @@ namespace DraraRex.Tests
                 Assert.Equal(tomorrow, app.Grid.DateCurrentView);
                 Assert.Equal(tomorrow, ListingResults.Instance.Channels[0].Shows[0].StartDate);
                 Assert.All(ListingResults.Instance.Channels, c => Assert.Equal(selected.ChannelSourceID, c.SourceID));
+
+                // Right on the category bar wraps from the channel to All, then Favorites.
+                while (app.Grid.FocusWindow != GARLATOGridControl.FocusWindows.CategoryBar)
+                    app.Press(app.Grid, Keys.Up);
+                app.Press(app.Grid, Keys.Right, Keys.Right);
+                app.Grid.Refresh();
+                Assert.Equal(GARLATOGridControl.Categories.Favorites, app.Grid.Category);
             }
         }
 
@@ -180,13 +198,13 @@ namespace DraraRex.Tests
 
                 ForwardToFriendControl forward = app.Field<ForwardToFriendControl>("ctrlForwardToFriend");
                 forward.textPhone.Text = "5550001111";
-                forward.textMessage.Text = "Watch this " + app.Phone;
+                forward.textMessage.Text = "Watch this, 100% " + app.Phone;
                 app.Click("menuForwardToFriendForward");
 
                 Assert.Equal(MainForm.ViewModes.ProgramDetail, app.View);
                 string line = File.ReadAllLines(Path.Combine(App.DataFolder, "friend.log")).Last();
-                Assert.Contains(app.Phone + "\t5550001111\t" + show.ProgramID + "\t" + show.Name, line);
-                Assert.EndsWith("Watch this " + app.Phone, line);
+                Assert.Contains(app.Phone + "\t5550001111\t" + show.ProgramID + "\t" + show.Name + "\t", line);
+                Assert.EndsWith("\tWatch this, 100% " + app.Phone, line);
             }
         }
 
@@ -213,6 +231,48 @@ namespace DraraRex.Tests
                 Assert.Equal("This channel has been dropped from your Favorite Channels", app.Messages.Last());
                 Assert.Equal(new[] { "10007" }, app.User.HomeFavorites);
                 Assert.False(Profile.Instance.HomeDetail.SelectedServiceProvider.Channels["10001"].Favorite);
+            }
+        }
+
+        [Fact]
+        public void AWatchListShowOnAChannelOutsideTheLineupOpensWithItsMenus()
+        {
+            using (App app = new App())
+            {
+                app.SetUp();
+                for (int i = 0; i < 5; i++)
+                    app.Press(app.Grid, Keys.Down);
+                Assert.Equal("10002", app.Selected().ChannelSourceID);
+                app.Click("menuListingsRemind");
+
+                // Away on Air Broadcast, which does not carry channel 10002.
+                app.Click("menuListingsMain");
+                app.Choose(5);
+                app.Choose(1);
+                SettingsLocationControl settings = app.Field<SettingsLocationControl>("ctrlSettingsLocation");
+                app.Press(settings, Keys.Down, Keys.Enter, Keys.Right, Keys.Enter);
+                LocationControl location = app.Field<LocationControl>("ctrlLocation");
+                Reflect.Field<TextBox>(location, "textZIP").Text = "90210";
+                Reflect.Field<ComboBox>(location, "comboBoxServiceType").SelectedIndex = 2;
+                app.Click("menuLocationNext");
+                app.Answer(DialogResult.Yes);
+                app.Click("menuSelectProviderDone");
+                app.Back();
+                app.Back();
+                app.Choose(2);
+                while (app.Grid.SelectionRow > 0)
+                    app.Press(app.Grid, Keys.Up);
+                Assert.Equal("10002", app.Selected().ChannelSourceID);
+                Assert.False(Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels.ContainsKey("10002"));
+
+                app.Press(app.Grid, Keys.Enter);
+                Assert.Equal(MainForm.ViewModes.ProgramDetail, app.View);
+                Reflect.Call(app.Field<MenuItem>("menuItem4"), "OnPopup", EventArgs.Empty);
+                Assert.Equal("Cancel Remind", app.Field<MenuItem>("menuProgramDetailRemind").Text);
+                int messages = app.Messages.Count;
+                app.Click("menuProgramDetailAddFavorite");
+                Assert.Equal(messages, app.Messages.Count);
+                Assert.Empty(app.User.AwayFavorites);
             }
         }
 

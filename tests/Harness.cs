@@ -317,6 +317,8 @@ namespace DraraRex.Tests
         public void Dispose()
         {
             Boxes.Dispose();
+            // The form's Back key filter would go on taking the key in the tests that follow.
+            Field<HookKeys>("hook").Stop();
             Form.Dispose();
             Application.DoEvents();
         }

@@ -80,13 +80,24 @@ namespace DraraRex.Tests
                 Show first = ListingResults.Instance.Channels[0].Shows[0];
                 Assert.True(first.StartDate <= start.AddDays(1) && first.StartDate.AddMinutes(first.Duration) > start.AddDays(1));
 
+                // A new visit starts over on all channels.
                 app.Click("menuListingsSearch");
                 app.Choose(2);
+                Assert.Equal("ALL", search.ChannelString);
+                Assert.Equal("", search.ChannelSourceID);
                 app.Press(search, Keys.Down, Keys.Left);
                 app.Click("menuSearchSearch");
                 Assert.Equal("Please select a valid date and time.", app.Messages.Last());
                 Assert.Equal(MainForm.ViewModes.SearchByDateTime, app.View);
                 Assert.True(search.Focused);
+
+                // Right on the last channel keeps it.
+                Channel last = Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels.Values.Last();
+                app.Press(search, Keys.Down, Keys.Down);
+                for (int i = 0; i <= Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels.Count; i++)
+                    app.Press(search, Keys.Right);
+                Assert.Equal(last.Number + " " + last.AltName, search.ChannelString);
+                Assert.Equal(last.SourceID, search.ChannelSourceID);
             }
         }
     }

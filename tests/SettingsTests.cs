@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using DraraRex.Controls;
@@ -22,27 +23,40 @@ namespace DraraRex.Tests
             app.Choose(index);
         }
 
+        /// <summary>
+        /// On a smartphone, where the phone number may be edited too.
+        /// </summary>
         [Fact]
         public void PersonalInformationIsEditedAndSaved()
         {
-            using (App app = new App())
+            Utility.IsPocketPC = false;
+            try
             {
-                app.SetUp();
-                OpenSettings(app, 0);
-                Assert.Equal(MainForm.ViewModes.PersonalInfo, app.View);
-                Assert.Same(app.Field<MainMenu>("mainMenuSaveClose"), app.Form.Menu);
+                using (App app = new App())
+                {
+                    app.SetUp();
+                    OpenSettings(app, 0);
+                    Assert.Equal(MainForm.ViewModes.PersonalInfo, app.View);
+                    Assert.Same(app.Field<MainMenu>("mainMenuSaveClose"), app.Form.Menu);
 
-                PersonalInformationControl info = app.Field<PersonalInformationControl>("ctrlPersonalInfo");
-                Assert.Equal("Pat Doe", Reflect.Field<TextBox>(info, "textName").Text);
-                Reflect.Field<TextBox>(info, "textName").Text = "Sam Roe";
-                Reflect.Field<TextBox>(info, "textBirthYear").Text = "04";
-                app.Click("menuSaveCloseSave");
+                    PersonalInformationControl info = app.Field<PersonalInformationControl>("ctrlPersonalInfo");
+                    Assert.Equal("Pat Doe", Reflect.Field<TextBox>(info, "textName").Text);
+                    Reflect.Field<TextBox>(info, "textName").Text = "Sam Roe";
+                    Reflect.Field<TextBox>(info, "textBirthYear").Text = "04";
+                    Reflect.Field<TextBox>(info, "textPhone").Text = "555-987-6543";
+                    app.Click("menuSaveCloseSave");
 
-                Assert.Equal(MainForm.ViewModes.Settings, app.View);
-                Profile cached = new Profile();
-                Assert.True(new CacheFileTool(CacheFileTool.CalcCacheFileName("profile")).Load(cached));
-                Assert.Equal("Sam Roe", cached.Name);
-                Assert.Equal("04", cached.BirthYear);
+                    Assert.Equal(MainForm.ViewModes.Settings, app.View);
+                    Profile cached = new Profile();
+                    Assert.True(new CacheFileTool(CacheFileTool.CalcCacheFileName("profile")).Load(cached));
+                    Assert.Equal("Sam Roe", cached.Name);
+                    Assert.Equal("04", cached.BirthYear);
+                    Assert.Equal("5559876543", cached.PhoneNumber);
+                }
+            }
+            finally
+            {
+                Utility.IsPocketPC = true;
             }
         }
 
@@ -56,8 +70,12 @@ namespace DraraRex.Tests
                 Assert.Equal(MainForm.ViewModes.SettingsLocation, app.View);
                 SettingsLocationControl settings = app.Field<SettingsLocationControl>("ctrlSettingsLocation");
 
+                // Listeners see the new profile.
+                string notified = null;
+                Profile.Instance.GARLATOProfileDetailChanged += sender => notified = ((Profile)sender).CurrentProfileName;
                 app.Press(settings, Keys.Down, Keys.Enter);
                 Assert.Equal("AWAY", Profile.Instance.CurrentProfileName);
+                Assert.Equal("AWAY", notified);
                 app.Press(settings, Keys.Right, Keys.Enter);
                 Assert.Equal(MainForm.ViewModes.SetupAwayLocation, app.View);
 
@@ -105,6 +123,13 @@ namespace DraraRex.Tests
                 Assert.Equal(MainForm.ViewModes.FavoriteChannels, app.View);
                 FavoriteChannelControl favorites = app.Field<FavoriteChannelControl>("ctrlFavoriteChannels");
                 app.Press(favorites, Keys.Enter, Keys.Right, Keys.Enter);
+
+                // Right past the last channel, then Enter before the next paint, ticks nothing.
+                List<FavoriteChannelItem> items = Reflect.Field<List<FavoriteChannelItem>>(favorites, "Items");
+                for (int i = 2; i < items.Count; i++)
+                    app.Press(favorites, Keys.Right);
+                Reflect.Call(favorites, "OnKeyDown", new KeyEventArgs(Keys.Right));
+                Reflect.Call(favorites, "OnKeyDown", new KeyEventArgs(Keys.Enter));
                 app.Click("menuSaveCloseSave");
 
                 Assert.Equal("Your request has been saved", app.Messages.Last());

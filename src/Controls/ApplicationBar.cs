@@ -54,6 +54,8 @@ namespace DraraRex.Controls
                 {
                     components.Dispose();
                 }
+                timerUpdateTime.Dispose();
+                Data.Profile.Instance.GARLATOProfileDetailChanged -= new DraraRex.Data.GARLATOProfileDetailChanged(Instance_GARLATOProfileDetailChanged);
             }
             base.Dispose(disposing);
         }

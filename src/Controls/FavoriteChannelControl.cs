@@ -88,6 +88,12 @@ namespace DraraRex.Controls
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                memGraphics.Dispose();
+                ImgCheckOn.Dispose();
+                ImgCheckOff.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -257,7 +263,7 @@ namespace DraraRex.Controls
             stringFormat.Alignment = StringAlignment.Center;
             stringFormat.LineAlignment = StringAlignment.Center;
             g.DrawString(text, Constants.FontSmallBold, fontBrush, rc, stringFormat);
-            
+            stringFormat.Dispose();
         }
 
         private void DrawGrid(Graphics g, Rectangle rc)
@@ -515,8 +521,12 @@ namespace DraraRex.Controls
 
         private void ActionGrid()
         {
-            // Relies on the clamp in OnPaint to keep the sum inside Items.
-            FavoriteChannelItem item = Items[TopLeftIndex + SelectedIndex];
+            // A key can come before OnPaint pulls the selection back onto an item, and with no
+            // items there is none to toggle.
+            int index = TopLeftIndex + SelectedIndex;
+            if (index < 0 || index >= Items.Count)
+                return;
+            FavoriteChannelItem item = Items[index];
             item.Selected = !item.Selected;
             this.Invalidate();
         }
@@ -634,7 +644,7 @@ namespace DraraRex.Controls
             if (rcGrid.Contains(e.X, e.Y))
             {
                 int index = CalculateIndexFromPoint(e.X, e.Y);
-                if (index < Items.Count)
+                if (TopLeftIndex + index < Items.Count)
                 {
                     SelectedIndex = index;
                     FocusWindow = FocusWindows.Grid;
@@ -658,7 +668,7 @@ namespace DraraRex.Controls
             if (FocusWindow == FocusWindows.Grid && rcGrid.Contains(e.X, e.Y))
             {
                 int index = CalculateIndexFromPoint(e.X, e.Y);
-                if (index < Items.Count)
+                if (TopLeftIndex + index < Items.Count)
                 {
                     // Toggles only on release over the selected cell, which the press set, so
                     // sliding off cancels.

@@ -1326,7 +1326,9 @@ namespace DraraRex.Controls
 						}
 					}
 
-					if(nValue>0)
+					// At the view start nothing further left is on screen, so the view pages
+					// back instead.
+					if(nValue>0 && TimeSelection>DateCurrentView)
 					{
 						Show s = csi.Shows[nValue-1];
 						// The previous show may begin before the view. The selection is clamped to
@@ -1402,13 +1404,13 @@ namespace DraraRex.Controls
 		}
 
 		/// <summary>
-		/// The tab cycle covers All through Kids only; Kids wraps to All, so SingleChannel and
-		/// WatchList are never reached from here.
+		/// The tab cycle covers All through Kids only; Kids, SingleChannel and WatchList wrap to
+		/// All, so SingleChannel and WatchList are never reached from here.
 		/// </summary>
 		public void CategoryMoveRight()
 		{
 			int i = (int)Category;
-			if(Category==Categories.Kids)
+			if(Category>=Categories.Kids)
 			{
 				Category = Categories.All;
 			}
@@ -1614,7 +1616,7 @@ namespace DraraRex.Controls
 				return null;
 			}
 
-			ChannelSourceID csi = Listings.Channels[line];
+			ChannelSourceID csi = Listings.Channels[line+Listings.RowNumber];
 
 			if(DataCategory==Categories.All || DataCategory==Categories.Favorites)
 			{

@@ -323,6 +323,12 @@ namespace DraraRex.Controls
             // user name
             Profile.Instance.Name = textName.Text;
 
+            // phone number, which the user may edit only off a Pocket PC
+            if (Utility.IsPocketPC == false)
+            {
+                Profile.Instance.PhoneNumber = Utility.FormatPhoneNumberRaw(textPhone.Text);
+            }
+
             // birthdate
             Profile.Instance.BirthMonth = textBirthMonth.Text;
             Profile.Instance.BirthDay = textBirthDay.Text;

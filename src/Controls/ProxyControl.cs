@@ -199,8 +199,13 @@ namespace DraraRex.Controls
 					t.Dispose();
 				}
 				// Blocks until ThreadFinished has run on the UI thread. Completion is raised after
-				// a cancel or timeout too.
-				Invoke(delegateThreadFinished);
+				// a cancel or timeout too, but not once this control is gone, where Invoke throws.
+				try
+				{
+					Invoke(delegateThreadFinished);
+				}
+				catch(InvalidOperationException)
+				{}
 				Utility.AllowDeviceSleep(true);
 			}
 		}

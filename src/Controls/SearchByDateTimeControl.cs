@@ -102,6 +102,7 @@ namespace DraraRex.Controls
 			SearchDate=Utility.GARLATORoundDateTime(System.DateTime.Now);
 			FocusWindow=FocusWindows.Date;
 			ChannelIndex=-1;
+			UpdateChannelString();
 			Focus();
 		}
 
@@ -141,6 +142,7 @@ namespace DraraRex.Controls
 			g.DrawString("Channel",Constants.FontBold,Constants.BlackBrush,rcLine,sf);
 			rcLine.Y+=rcLine.Height;
 			DrawSelectableField(g,rcLine,Utility.ScaleX(60),ChannelString,FocusWindow==FocusWindows.Channel,rcChannelArrows);
+			sf.Dispose();
 			
 			_memGraphics.Render(e.Graphics);
 		}
@@ -169,6 +171,7 @@ namespace DraraRex.Controls
 			sf.LineAlignment=StringAlignment.Center;
 			sf.Alignment=StringAlignment.Center;
 			g.DrawString(data,Constants.FontNormal,Constants.BlackBrush,rc,sf);
+			sf.Dispose();
 			// Arrows are centred vertically on the field and moved down 1 scaled unit. Their hit
 			// rectangles are recorded on each paint.
 			int y=rc.Top+(rc.Height/2-imgLeft.Height/2)+Utility.ScaleY(1);
@@ -326,8 +329,9 @@ namespace DraraRex.Controls
 		}
 
 		/// <summary>
-		/// Keeps ChannelIndex between -1 and Count-1. When the index is clamped, it returns without
-		/// changing ChannelString. A found channel is shown as its number, a space and AltName.
+		/// Keeps ChannelIndex between -1 and Count-1. When the index is clamped below, it returns
+		/// without changing ChannelString; clamped above, it shows the last channel again. A found
+		/// channel is shown as its number, a space and AltName.
 		/// </summary>
 		public void UpdateChannelString()
 		{
@@ -345,7 +349,6 @@ namespace DraraRex.Controls
 			if(ChannelIndex>=Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels.Count)
 			{
 				ChannelIndex=Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels.Count-1;
-				return;
 			}
 			int i=0;
 			foreach(Channel channel in Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels.Values)

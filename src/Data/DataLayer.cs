@@ -159,8 +159,8 @@ namespace DraraRex.Data
         public StringBuilder GetPostData()
         {
             StringBuilder s = global::DraraRex.Server.ProxyServerBase.GetDefaultServerPostData(Profile.Instance.PhoneNumber);
-            // Fields are positional and appended unescaped, so no value may contain a comma or
-            // every later field shifts. Each value here becomes one comma-separated field.
+            // Fields are positional, so the free-text message and title are escaped to keep any
+            // comma in them from shifting the fields. Each value here becomes one field.
             s.Append(",");
             s.Append(Phone).Append(",");
             s.Append(ChannelSourceID).Append(",");
@@ -169,8 +169,8 @@ namespace DraraRex.Data
             s.Append(StartDateTime).Append(",");
             // The literal 0 fills a fixed slot between the end time and the message.
             s.Append(EndDateTime).Append(",0,");
-            s.Append(Message).Append(",");
-            s.Append(Title);
+            s.Append(global::DraraRex.Server.ProxyServerBase.EscapePostField(Message)).Append(",");
+            s.Append(global::DraraRex.Server.ProxyServerBase.EscapePostField(Title));
             return s;
         }
 
@@ -283,7 +283,7 @@ namespace DraraRex.Data
             else
                 s.Append("15");
             s.Append(",,");
-            s.Append(ProgramTitle);
+            s.Append(global::DraraRex.Server.ProxyServerBase.EscapePostField(ProgramTitle));
             return s;
         }
 

@@ -208,14 +208,14 @@ namespace DraraRex.Data
 			get { return this._currentProfileName; }
 			set
 			{
-				// Listeners are notified before the field changes, so a handler reading
-				// CurrentProfileName still sees the old name.
+				// Listeners are notified after the field changes, so a handler reading
+				// CurrentProfileName sees the new name.
 				if (this._currentProfileName != value)
 				{
+					this._currentProfileName = value;
 					this.SetDirty();
 					this.OnGARLATOProfileDetailChanged();
 				}
-				this._currentProfileName = value;
 			}
 		}
 

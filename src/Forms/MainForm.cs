@@ -1678,7 +1678,8 @@ namespace DraraRex.Forms
         private void menuListingsAddFavorites_Click(object sender, EventArgs e)
         {
             Show show = ctrlGrid.SelectedProgram;
-            Channel c = Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels[show.ChannelSourceID];
+            Channel c;
+            Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels.TryGetValue(show.ChannelSourceID, out c);
             if (c != null)
             {
                 // The favourite flag is toggled before the request. The request text is an action
@@ -1818,9 +1819,10 @@ namespace DraraRex.Forms
         private void menuProgramDetail_Popup(object sender, EventArgs e)
         {
             Show show = ctrlGrid.SelectedProgram;
-            Channel c = Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels[show.ChannelSourceID];
+            Channel c = null;
             if (show != null)
             {
+                Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels.TryGetValue(show.ChannelSourceID, out c);
                 if (show.HasRemind)
                 {
                     this.menuProgramDetailRemind.Text = "Cancel Remind";
@@ -1907,7 +1909,7 @@ namespace DraraRex.Forms
                         SetViewMode(ViewModes.PageOne);
                         break;
                     case ViewModes.SetupHomeLocation:
-                        SetViewMode(ViewModes.PersonalInfo);
+                        SetViewMode(ctrlLocation.ReturnMode);
                         break;
                     case ViewModes.SelectHomeProvider:
                         SetViewMode(ViewModes.SetupHomeLocation);

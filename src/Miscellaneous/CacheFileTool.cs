@@ -36,9 +36,16 @@ namespace DraraRex.Miscellaneous
             // leave room at the top of the file for a simple string
             Writer.Write("1");
            
-            bool ret = obj.Serialize(Writer);
-            Writer.Flush();
-            Writer.Close();
+            bool ret;
+            try
+            {
+                ret = obj.Serialize(Writer);
+                Writer.Flush();
+            }
+            finally
+            {
+                Writer.Close();
+            }
             return ret;
         }
 

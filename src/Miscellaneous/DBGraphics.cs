@@ -37,5 +37,11 @@ namespace DraraRex.Miscellaneous
                 g.DrawImage(memoryBitmap, 0, 0);
             }
         }
+
+        public void Dispose()
+        {
+            if (g != null) g.Dispose();
+            if (memoryBitmap != null) memoryBitmap.Dispose();
+        }
     }
 }

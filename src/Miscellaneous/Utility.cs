@@ -214,6 +214,7 @@ namespace DraraRex.Miscellaneous
             catch
             {
             }
+            m_proc.Dispose();
         }
 
         /// <summary>
@@ -272,6 +273,7 @@ namespace DraraRex.Miscellaneous
         {
             Bitmap tmp = new Bitmap(img);
             Color transparentColor = tmp.GetPixel(0, 0);
+            tmp.Dispose();
 
             DrawImageTransparent(g, img, x, y, transparentColor);
         }
@@ -283,6 +285,7 @@ namespace DraraRex.Miscellaneous
             attr.SetColorKey(colorTransparent, colorTransparent);
 
             g.DrawImage(img, new Rectangle(startX, startY, img.Width, img.Height), 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, attr);
+            attr.Dispose();
         }
 
         public static void SaveStreamToFile(MemoryStream ms, string fileName)

@@ -143,11 +143,20 @@ namespace DraraRex.Server
 
             try
             {
-                if (IsCancelled()) return false;
+                if (IsCancelled())
+                {
+                    wreq.Abort();
+                    return false;
+                }
                 // Applies to GetResponse only, since the request body has already been written.
                 wreq.Timeout = 60000;
                 wres = (HttpWebResponse)wreq.GetResponse();
-                if (IsCancelled()) return false;
+                if (IsCancelled())
+                {
+                    wres.Close();
+                    wreq.Abort();
+                    return false;
+                }
                 // Set once a reply arrives and never reset in this class.
                 ConnectionActive = true;
 
@@ -189,7 +198,7 @@ namespace DraraRex.Server
                     wresStream = null;
 
                     // copy each chunk into a single buffer (super..)
-                    buffer = new byte[totalBytesRead + 1];
+                    buffer = new byte[totalBytesRead];
 
                     // setup the size
                     SetTotalSize(totalBytesRead);
@@ -305,6 +314,15 @@ namespace DraraRex.Server
         public void SetSizeDownloaded(int size)
         {
             if (form != null) form.Invoke(form.delegateSetSizeDownloaded, size);
+        }
+
+        /// <summary>
+        /// Free text for one comma-separated post field: "%" becomes "%25" and "," becomes "%2C",
+        /// so text with neither goes out unchanged.
+        /// </summary>
+        public static string EscapePostField(string value)
+        {
+            return value.Replace("%", "%25").Replace(",", "%2C");
         }
 
         public static void AppendDefaultServerPostKeyValuePairs(StringBuilder sb, string phone)

@@ -473,7 +473,8 @@ namespace ListingsServer
 
         /// <summary>
         /// reserve.asp ",,reason,sourceID,programID,seriesID,start,end,all,allEpisodes,lead,,title".
-        /// Reason 2 adds a reminder, 3 cancels one; other reasons are accepted and ignored.
+        /// The title is escaped as in friend.asp. Reason 2 adds a reminder, 3 cancels one; other
+        /// reasons are accepted and ignored.
         /// </summary>
         private void Reserve(PostFields f, BinaryWriter w)
         {
@@ -488,7 +489,7 @@ namespace ListingsServer
                 All = f.Choice(7, "all flag", 0, 1) == 1,
                 AllEpisodes = f.Choice(8, "all-episodes flag", 0, 1) == 1,
                 LeadMinutes = f.Int(9, "lead minutes"),
-                Title = f.Tail(11)
+                Title = Uri.UnescapeDataString(f.Get(11))
             };
             User u = RequireUser(f.Phone);
             if (_catalog.Decode(r.ProgramID) == null)
@@ -510,16 +511,18 @@ namespace ListingsServer
             }
         }
 
-        /// <summary>friend.asp ",phone,sourceID,programID,seriesID,start,end,0,message,title": one line in friend.log.</summary>
+        /// <summary>
+        /// friend.asp ",phone,sourceID,programID,seriesID,start,end,0,message,title", the message and
+        /// title with "%" and "," escaped: one line in friend.log.
+        /// </summary>
         private void Friend(PostFields f, BinaryWriter w)
         {
             f.Get(8);
             int programID = f.Int(2, "program ID");
-            int n = f.Fields.Length;
             string[] parts =
             {
                 DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), f.Phone, f.Fields[0].Trim(), programID.ToString(),
-                f.Fields[n - 1], string.Join(",", f.Fields, 7, n - 8)
+                Uri.UnescapeDataString(f.Fields[8]), Uri.UnescapeDataString(f.Fields[7])
             };
             string line = string.Join("\t", parts.Select(s => s.Replace('\t', ' ').Replace('\r', ' ').Replace('\n', ' ')));
             File.AppendAllText(Path.Combine(_dataFolder, "friend.log"), line + Environment.NewLine, Utf8);

@@ -109,8 +109,8 @@ namespace DraraRex.Controls.Rendered_List_Handlers
 		protected virtual bool OnLoadImages() { return false; }
 		protected virtual bool OnAction() { return false; }
 		/// <summary>
-		/// Hit test assumes the centred layout: for 18-pixel items a click at Y=40 picks index 2,
-		/// and only a click on the image itself toggles through OnAction.
+		/// Hit test follows the layout of OnDrawItem: for 18-pixel items a click at Y=40 picks
+		/// index 2, and only a click on the image itself toggles through OnAction.
 		/// </summary>
 		protected virtual void OnMouseDown(object sender, MouseEventArgs e)
 		{
@@ -130,8 +130,16 @@ namespace DraraRex.Controls.Rendered_List_Handlers
 
 			// calc how much width each item needs...
 			int width = imageToUse.Width + this._MaxStringWidth + 4;
+			int xLeft = 0;
 			// adjust for center alignment
-			int xLeft = (this.ClientRectangleWidth / 2) - (width / 2);
+			if (this.AlignItems == StringAlignment.Center)
+			{
+				xLeft = (this.ClientRectangleWidth / 2) - (width / 2);
+			}
+			if (this._ItemOffset > 0)
+			{
+				xLeft += this._ItemOffset;
+			}
 			if (e.X >= xLeft && e.X <= (xLeft + imageToUse.Width)) // on the image?
 			{
 				OnAction();
