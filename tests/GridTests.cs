@@ -267,7 +267,7 @@ namespace DraraRex.Tests
 
                 app.Press(app.Grid, Keys.Enter);
                 Assert.Equal(MainForm.ViewModes.ProgramDetail, app.View);
-                Reflect.Call(app.Field<MenuItem>("menuItem4"), "OnPopup", EventArgs.Empty);
+                Reflect.Call(app.Field<MenuItem>("menuProgramDetailMenu"), "OnPopup", EventArgs.Empty);
                 Assert.Equal("Cancel Remind", app.Field<MenuItem>("menuProgramDetailRemind").Text);
                 int messages = app.Messages.Count;
                 app.Click("menuProgramDetailAddFavorite");

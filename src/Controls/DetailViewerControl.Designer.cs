@@ -14,7 +14,7 @@ namespace DraraRex.Controls
     {
         private IContainer components;
         private Label labelTitle;
-        private WebBrowser webBrowser1;
+        private WebBrowser webBrowser;
 
         protected bool AllowNavigation;
 
@@ -39,7 +39,7 @@ namespace DraraRex.Controls
         private void InitializeComponent()
         {
             this.labelTitle = new System.Windows.Forms.Label();
-            this.webBrowser1 = new System.Windows.Forms.WebBrowser();
+            this.webBrowser = new System.Windows.Forms.WebBrowser();
             this.SuspendLayout();
             // 
             // labelTitle
@@ -54,18 +54,18 @@ namespace DraraRex.Controls
             this.labelTitle.Text = "TITLE HERE";
             this.labelTitle.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
-            // webBrowser1
+            // webBrowser
             // 
-            this.webBrowser1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.webBrowser1.Location = new System.Drawing.Point(0, 15);
-            this.webBrowser1.Name = "webBrowser1";
-            this.webBrowser1.Size = new System.Drawing.Size(240, 225);
+            this.webBrowser.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.webBrowser.Location = new System.Drawing.Point(0, 15);
+            this.webBrowser.Name = "webBrowser";
+            this.webBrowser.Size = new System.Drawing.Size(240, 225);
             // 
             // DetailViewerControl
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-            this.Controls.Add(this.webBrowser1);
+            this.Controls.Add(this.webBrowser);
             this.Controls.Add(this.labelTitle);
             this.Name = "DetailViewerControl";
             this.Size = new System.Drawing.Size(240, 240);

@@ -26,7 +26,7 @@ namespace DraraRex.Controls
                 // AllowNavigation is true only while the text is being assigned, so the load
                 // itself is not redirected. Navigation after that is treated as a clicked link.
                 this.AllowNavigation = true;
-                webBrowser1.DocumentText = value;
+                webBrowser.DocumentText = value;
                 this.AllowNavigation = false;
             }
         }
@@ -42,7 +42,7 @@ namespace DraraRex.Controls
         {
             InitializeComponent();
 
-            webBrowser1.Navigating += new WebBrowserNavigatingEventHandler(webBrowser1_Navigating);
+            webBrowser.Navigating += new WebBrowserNavigatingEventHandler(webBrowser_Navigating);
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace DraraRex.Controls
         /// </summary>
         /// <param name="sender">Parameter ignored</param>
         /// <param name="e">Navigate event arguments.</param>
-        private void webBrowser1_Navigating(object sender, WebBrowserNavigatingEventArgs e)
+        private void webBrowser_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
             // Links other than mailto, matched case-insensitively, open in the external browser
             // and are cancelled here. Mailto links and the content load are left to the control.
@@ -74,7 +74,7 @@ namespace DraraRex.Controls
             this.Title = title;
             this.HTMLText = htmlText;
 
-            webBrowser1.Focus();
+            webBrowser.Focus();
         }
     }
 }

@@ -18,11 +18,11 @@ namespace DraraRex.Controls
         private IContainer components;
 
         private Label labelTitle;
-        private Label label3;
-        private Label label4;
+        private Label labelPhone;
+        private Label labelMessage;
         public GARLATOTextBox textPhone;
         public GARLATOTextBox textMessage;
-        private Label label1;
+        private Label labelPrompt;
 
         protected override void Dispose(bool disposing)
         {
@@ -36,11 +36,11 @@ namespace DraraRex.Controls
         private void InitializeComponent()
         {
             this.labelTitle = new System.Windows.Forms.Label();
-            this.label3 = new System.Windows.Forms.Label();
-            this.label4 = new System.Windows.Forms.Label();
+            this.labelPhone = new System.Windows.Forms.Label();
+            this.labelMessage = new System.Windows.Forms.Label();
             this.textPhone = new GARLATOTextBox();
             this.textMessage = new GARLATOTextBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelPrompt = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
             // labelTitle
@@ -55,26 +55,26 @@ namespace DraraRex.Controls
             this.labelTitle.Text = "FORWARD TO FRIEND";
             this.labelTitle.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
-            // label3
+            // labelPhone
             // 
-            this.label3.Dock = System.Windows.Forms.DockStyle.Top;
-            this.label3.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Bold);
-            this.label3.Location = new System.Drawing.Point(0, 15);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(240, 15);
-            this.label3.Text = "Phone Number";
-            this.label3.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.labelPhone.Dock = System.Windows.Forms.DockStyle.Top;
+            this.labelPhone.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Bold);
+            this.labelPhone.Location = new System.Drawing.Point(0, 15);
+            this.labelPhone.Name = "labelPhone";
+            this.labelPhone.Size = new System.Drawing.Size(240, 15);
+            this.labelPhone.Text = "Phone Number";
+            this.labelPhone.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
-            // label4
+            // labelMessage
             // 
-            this.label4.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            this.labelMessage.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.label4.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Bold);
-            this.label4.Location = new System.Drawing.Point(0, 50);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(240, 15);
-            this.label4.Text = "Message";
-            this.label4.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.labelMessage.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Bold);
+            this.labelMessage.Location = new System.Drawing.Point(0, 50);
+            this.labelMessage.Name = "labelMessage";
+            this.labelMessage.Size = new System.Drawing.Size(240, 15);
+            this.labelMessage.Text = "Message";
+            this.labelMessage.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
             // textPhone
             // 
@@ -100,26 +100,26 @@ namespace DraraRex.Controls
             this.textMessage.Size = new System.Drawing.Size(234, 135);
             this.textMessage.TabIndex = 10;
             // 
-            // label1
+            // labelPrompt
             // 
-            this.label1.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.label1.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Regular);
-            this.label1.Location = new System.Drawing.Point(0, 206);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(240, 34);
-            this.label1.Text = "Please enter your friend\'s mobile phone number and a message.";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.labelPrompt.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.labelPrompt.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Regular);
+            this.labelPrompt.Location = new System.Drawing.Point(0, 206);
+            this.labelPrompt.Name = "labelPrompt";
+            this.labelPrompt.Size = new System.Drawing.Size(240, 34);
+            this.labelPrompt.Text = "Please enter your friend\'s mobile phone number and a message.";
+            this.labelPrompt.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
             // ForwardToFriendControl
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.BackColor = System.Drawing.Color.White;
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.labelPrompt);
             this.Controls.Add(this.textMessage);
-            this.Controls.Add(this.label4);
+            this.Controls.Add(this.labelMessage);
             this.Controls.Add(this.textPhone);
-            this.Controls.Add(this.label3);
+            this.Controls.Add(this.labelPhone);
             this.Controls.Add(this.labelTitle);
             this.Name = "ForwardToFriendControl";
             this.Size = new System.Drawing.Size(240, 240);

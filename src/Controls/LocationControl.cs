@@ -18,7 +18,7 @@ namespace DraraRex.Controls
     {
         private IContainer components = null;
         private Label labelTitle;
-        private ImageTextControl imageTextControl1;
+        private ImageTextControl imageTextPrompt;
         private Label labelZIP;
         private GARLATOTextBox textZIP;
         private Label labelServiceType;
@@ -75,14 +75,14 @@ namespace DraraRex.Controls
             if (Detail.IsHomeProfile)
             {
                 labelTitle.Text = "HOME LOCATION";
-                imageTextControl1.DisplayImage = imgHome;
-                imageTextControl1.DisplayText = Utility.LoadString("HomeLocation");
+                imageTextPrompt.DisplayImage = imgHome;
+                imageTextPrompt.DisplayText = Utility.LoadString("HomeLocation");
             }
             else
             {
                 labelTitle.Text = "AWAY LOCATION";
-                imageTextControl1.DisplayImage = imgAway;
-                imageTextControl1.DisplayText = Utility.LoadString("AwayLocation");
+                imageTextPrompt.DisplayImage = imgAway;
+                imageTextPrompt.DisplayText = Utility.LoadString("AwayLocation");
             }
 
             textZIP.Text = Detail.ProfileZIP;
@@ -161,7 +161,7 @@ namespace DraraRex.Controls
         private void InitializeComponent()
         {
             this.labelTitle = new System.Windows.Forms.Label();
-            this.imageTextControl1 = new ImageTextControl();
+            this.imageTextPrompt = new ImageTextControl();
             this.labelZIP = new System.Windows.Forms.Label();
             this.textZIP = new GARLATOTextBox();
             this.labelServiceType = new System.Windows.Forms.Label();
@@ -179,14 +179,14 @@ namespace DraraRex.Controls
             this.labelTitle.Size = new System.Drawing.Size(240, 15);
             this.labelTitle.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
-            // imageTextControl1
+            // imageTextPrompt
             // 
-            this.imageTextControl1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.imageTextControl1.Location = new System.Drawing.Point(0, 15);
-            this.imageTextControl1.Name = "imageTextControl1";
-            this.imageTextControl1.Size = new System.Drawing.Size(240, 40);
-            this.imageTextControl1.TabIndex = 2;
-            this.imageTextControl1.TabStop = false;
+            this.imageTextPrompt.Dock = System.Windows.Forms.DockStyle.Top;
+            this.imageTextPrompt.Location = new System.Drawing.Point(0, 15);
+            this.imageTextPrompt.Name = "imageTextPrompt";
+            this.imageTextPrompt.Size = new System.Drawing.Size(240, 40);
+            this.imageTextPrompt.TabIndex = 2;
+            this.imageTextPrompt.TabStop = false;
             // 
             // labelZIP
             // 
@@ -241,7 +241,7 @@ namespace DraraRex.Controls
             this.Controls.Add(this.labelServiceType);
             this.Controls.Add(this.textZIP);
             this.Controls.Add(this.labelZIP);
-            this.Controls.Add(this.imageTextControl1);
+            this.Controls.Add(this.imageTextPrompt);
             this.Controls.Add(this.labelTitle);
             this.Name = "LocationControl";
             this.Size = new System.Drawing.Size(240, 240);

@@ -16,12 +16,12 @@ namespace DraraRex.Controls
     /// </summary>
     public class PersonalInformationControl : System.Windows.Forms.UserControl, DraraRex.Interfaces.ISupportTabbing
 	{
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label labelTitle;
+        private System.Windows.Forms.Label labelName;
         private GARLATOTextBox textName;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label labelPhone;
         private GARLATOTextBox textPhone;
-        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.Label labelBirthDate;
         private GARLATOCheckBox checkBoxFemale;
         private GARLATOCheckBox checkBoxMale;
         private GARLATOTextBox textBirthMonth;
@@ -50,10 +50,10 @@ namespace DraraRex.Controls
 		/// </summary>
         private void InitializeComponent()
         {
-            this.label1 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
-            this.label3 = new System.Windows.Forms.Label();
-            this.label4 = new System.Windows.Forms.Label();
+            this.labelTitle = new System.Windows.Forms.Label();
+            this.labelName = new System.Windows.Forms.Label();
+            this.labelPhone = new System.Windows.Forms.Label();
+            this.labelBirthDate = new System.Windows.Forms.Label();
             this.labelSlash1 = new System.Windows.Forms.Label();
             this.labelSlash2 = new System.Windows.Forms.Label();
             this.textBirthYear = new DraraRex.Controls.GARLATOTextBox();
@@ -65,49 +65,49 @@ namespace DraraRex.Controls
             this.textName = new DraraRex.Controls.GARLATOTextBox();
             this.SuspendLayout();
             // 
-            // label1
+            // labelTitle
             // 
-            this.label1.BackColor = System.Drawing.Color.Black;
-            this.label1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.label1.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
-            this.label1.ForeColor = System.Drawing.Color.Orange;
-            this.label1.Location = new System.Drawing.Point(0, 0);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(240, 15);
-            this.label1.Text = "PERSONAL INFORMATION";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.labelTitle.BackColor = System.Drawing.Color.Black;
+            this.labelTitle.Dock = System.Windows.Forms.DockStyle.Top;
+            this.labelTitle.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
+            this.labelTitle.ForeColor = System.Drawing.Color.Orange;
+            this.labelTitle.Location = new System.Drawing.Point(0, 0);
+            this.labelTitle.Name = "labelTitle";
+            this.labelTitle.Size = new System.Drawing.Size(240, 15);
+            this.labelTitle.Text = "PERSONAL INFORMATION";
+            this.labelTitle.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
-            // label2
+            // labelName
             // 
-            this.label2.Dock = System.Windows.Forms.DockStyle.Top;
-            this.label2.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Bold);
-            this.label2.Location = new System.Drawing.Point(0, 15);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(240, 15);
-            this.label2.Text = "Name";
-            this.label2.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.labelName.Dock = System.Windows.Forms.DockStyle.Top;
+            this.labelName.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Bold);
+            this.labelName.Location = new System.Drawing.Point(0, 15);
+            this.labelName.Name = "labelName";
+            this.labelName.Size = new System.Drawing.Size(240, 15);
+            this.labelName.Text = "Name";
+            this.labelName.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
-            // label3
+            // labelPhone
             // 
-            this.label3.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            this.labelPhone.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.label3.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Bold);
-            this.label3.Location = new System.Drawing.Point(0, 56);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(240, 15);
-            this.label3.Text = "Phone Number";
-            this.label3.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.labelPhone.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Bold);
+            this.labelPhone.Location = new System.Drawing.Point(0, 56);
+            this.labelPhone.Name = "labelPhone";
+            this.labelPhone.Size = new System.Drawing.Size(240, 15);
+            this.labelPhone.Text = "Phone Number";
+            this.labelPhone.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
-            // label4
+            // labelBirthDate
             // 
-            this.label4.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            this.labelBirthDate.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.label4.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Bold);
-            this.label4.Location = new System.Drawing.Point(0, 97);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(240, 15);
-            this.label4.Text = "Date of Birth (mm/dd/yy)";
-            this.label4.TextAlign = System.Drawing.ContentAlignment.TopCenter;
+            this.labelBirthDate.Font = new System.Drawing.Font("Tahoma", 8.5F, System.Drawing.FontStyle.Bold);
+            this.labelBirthDate.Location = new System.Drawing.Point(0, 97);
+            this.labelBirthDate.Name = "labelBirthDate";
+            this.labelBirthDate.Size = new System.Drawing.Size(240, 15);
+            this.labelBirthDate.Text = "Date of Birth (mm/dd/yy)";
+            this.labelBirthDate.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
             // labelSlash1
             // 
@@ -205,12 +205,12 @@ namespace DraraRex.Controls
             this.Controls.Add(this.textBirthMonth);
             this.Controls.Add(this.checkBoxMale);
             this.Controls.Add(this.checkBoxFemale);
-            this.Controls.Add(this.label4);
+            this.Controls.Add(this.labelBirthDate);
             this.Controls.Add(this.textPhone);
-            this.Controls.Add(this.label3);
+            this.Controls.Add(this.labelPhone);
             this.Controls.Add(this.textName);
-            this.Controls.Add(this.label2);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.labelName);
+            this.Controls.Add(this.labelTitle);
             this.Name = "PersonalInformationControl";
             this.Size = new System.Drawing.Size(240, 240);
             this.Resize += new System.EventHandler(this.PersonalInformationControl_Resize);

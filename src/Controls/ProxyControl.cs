@@ -19,7 +19,7 @@ namespace DraraRex.Controls
 	public class ProxyControl : UserControl
 	{
 		private System.ComponentModel.IContainer components;
-		private System.Windows.Forms.Timer timer1;
+		private System.Windows.Forms.Timer timerAnimation;
 		private System.Windows.Forms.ImageList imageAnimatedHand;
 		protected string Message="Connecting";
 		protected System.Drawing.StringFormat sf=new StringFormat();
@@ -36,7 +36,7 @@ namespace DraraRex.Controls
 		private Image imgHand,imgCancel;
 		private bool InCancel;
 		private System.Threading.Thread workerThread;
-		private ProgressBar progressBar1;
+		private ProgressBar progressBar;
 		
 		public event ProxyRequestCompleted ProxyRequestCompleted
 		{
@@ -73,7 +73,7 @@ namespace DraraRex.Controls
 			imgCancel=Utility.LoadImage("DraraRexResources.Images.CancelServerRequest.png");
 			imgHand=Utility.LoadImage("DraraRexResources.Images.Hand0.png");
 			imageAnimatedHand.ImageSize=new Size(imgHand.Width,imgHand.Height);
-			// The list gets its own copy of the first frame: timer1_Tick disposes imgHand.
+			// The list gets its own copy of the first frame: timerAnimation_Tick disposes imgHand.
 			imageAnimatedHand.Images.Add(Utility.LoadImage("DraraRexResources.Images.Hand0.png"));
 			imageAnimatedHand.Images.Add(Utility.LoadImage("DraraRexResources.Images.Hand1.png"));
 			imageAnimatedHand.Images.Add(Utility.LoadImage("DraraRexResources.Images.Hand2.png"));
@@ -98,19 +98,19 @@ namespace DraraRex.Controls
 			ProxyHandler=proxyHandler;
 			// Gives the server a reference to this control, which carries the delegates above.
 			ProxyServer.form=this;
-			progressBar1.Minimum=0;
-			progressBar1.Value=0;
+			progressBar.Minimum=0;
+			progressBar.Value=0;
 			Update();
 			StartThread();
 		}
 
 		private void ProxyControl_Resize(object sender, EventArgs e)
 		{
-			progressBar1.Location=new Point(progressBar1.Location.X,ClientRectangle.Top+Utility.ScaleY(2));
+			progressBar.Location=new Point(progressBar.Location.X,ClientRectangle.Top+Utility.ScaleY(2));
 			// Fills the space from the bar's left edge to just left of the cancel image, leaving a
 			// 4-unit gap. For example, at 96 dpi with a width of 240, a 20-wide image and X of 3,
 			// the width is 240-20-3-4=213.
-			progressBar1.Size=new Size(ClientRectangle.Right-imgCancel.Width-progressBar1.Location.X-Utility.ScaleX(4),imgCancel.Height);
+			progressBar.Size=new Size(ClientRectangle.Right-imgCancel.Width-progressBar.Location.X-Utility.ScaleX(4),imgCancel.Height);
 		}
 		
 		public void StartThread()
@@ -143,13 +143,13 @@ namespace DraraRex.Controls
 		private void SetTotalSize(int totalSize)
 		{
 			Message="Downloading";
-			progressBar1.Visible=true;
-			progressBar1.Maximum=totalSize;
+			progressBar.Visible=true;
+			progressBar.Maximum=totalSize;
 		}
 	
 		private void SetSizeDownloaded(int sizeDownloaded)
 		{
-			progressBar1.Value=sizeDownloaded;
+			progressBar.Value=sizeDownloaded;
 		}
 	
 		/// <summary>
@@ -162,8 +162,8 @@ namespace DraraRex.Controls
 			Invalidate();
 			Update();
 			OnProxyRequestCompleted();
-			timer1.Enabled=false;
-			timer1.Dispose();
+			timerAnimation.Enabled=false;
+			timerAnimation.Dispose();
 		}
 	
 		/// <summary>
@@ -261,7 +261,7 @@ namespace DraraRex.Controls
 
 		Rectangle rcCancel=Rectangle.Empty;
 		
-		private void timer1_Tick(object sender, EventArgs e)
+		private void timerAnimation_Tick(object sender, EventArgs e)
 		{
 			if(imgHand!=null)imgHand.Dispose();
 			// Shows the frames in turn, wrapping back to 0 after the last one.
@@ -335,33 +335,33 @@ namespace DraraRex.Controls
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.timer1 = new System.Windows.Forms.Timer();
+			this.timerAnimation = new System.Windows.Forms.Timer();
 			this.imageAnimatedHand = new System.Windows.Forms.ImageList();
-			this.progressBar1 = new System.Windows.Forms.ProgressBar();
+			this.progressBar = new System.Windows.Forms.ProgressBar();
 			this.SuspendLayout();
 			// 
-			// timer1
+			// timerAnimation
 			// 
-			this.timer1.Enabled = true;
-			this.timer1.Interval = 200;
-			this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+			this.timerAnimation.Enabled = true;
+			this.timerAnimation.Interval = 200;
+			this.timerAnimation.Tick += new System.EventHandler(this.timerAnimation_Tick);
 			// 
 			// imageAnimatedHand
 			// 
 			this.imageAnimatedHand.ImageSize = new System.Drawing.Size(16, 16);
 			// 
-			// progressBar1
+			// progressBar
 			// 
-			this.progressBar1.Location = new System.Drawing.Point(3, 3);
-			this.progressBar1.Name = "progressBar1";
-			this.progressBar1.Size = new System.Drawing.Size(144, 20);
-			this.progressBar1.Visible = false;
+			this.progressBar.Location = new System.Drawing.Point(3, 3);
+			this.progressBar.Name = "progressBar";
+			this.progressBar.Size = new System.Drawing.Size(144, 20);
+			this.progressBar.Visible = false;
 			// 
 			// ProxyControl
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-			this.Controls.Add(this.progressBar1);
+			this.Controls.Add(this.progressBar);
 			this.Name = "ProxyControl";
 			this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.ProxyControl_MouseDown);
 			this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.ProxyControl_MouseUp);

@@ -16,7 +16,7 @@ namespace DraraRex.Controls
         private IContainer components;
         private Label labelTitle;
         private GARLATOComboBox comboBoxProvider;
-        private ImageTextControl imageTextControl1;
+        private ImageTextControl imageTextPrompt;
         protected ProfileDetail _detail;
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace DraraRex.Controls
         private void InitializeComponent()
         {
             this.labelTitle = new System.Windows.Forms.Label();
-            this.imageTextControl1 = new ImageTextControl();
+            this.imageTextPrompt = new ImageTextControl();
             this.comboBoxProvider = new GARLATOComboBox();
             this.SuspendLayout();
             // 
@@ -56,14 +56,14 @@ namespace DraraRex.Controls
             this.labelTitle.Text = "TV SERVICE PROVIDER";
             this.labelTitle.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
-            // imageTextControl1
+            // imageTextPrompt
             // 
-            this.imageTextControl1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.imageTextControl1.Location = new System.Drawing.Point(0, 15);
-            this.imageTextControl1.Name = "imageTextControl1";
-            this.imageTextControl1.Size = new System.Drawing.Size(240, 27);
-            this.imageTextControl1.TabIndex = 2;
-            this.imageTextControl1.TabStop = false;
+            this.imageTextPrompt.Dock = System.Windows.Forms.DockStyle.Top;
+            this.imageTextPrompt.Location = new System.Drawing.Point(0, 15);
+            this.imageTextPrompt.Name = "imageTextPrompt";
+            this.imageTextPrompt.Size = new System.Drawing.Size(240, 27);
+            this.imageTextPrompt.TabIndex = 2;
+            this.imageTextPrompt.TabStop = false;
             // 
             // comboBoxProvider
             // 
@@ -79,7 +79,7 @@ namespace DraraRex.Controls
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
             this.BackColor = System.Drawing.SystemColors.Window;
             this.Controls.Add(this.comboBoxProvider);
-            this.Controls.Add(this.imageTextControl1);
+            this.Controls.Add(this.imageTextPrompt);
             this.Controls.Add(this.labelTitle);
             this.Name = "SelectProviderControl";
             this.Size = new System.Drawing.Size(240, 240);

@@ -48,9 +48,9 @@ namespace DraraRex.Controls
                 // The value must not be null, because its IsHomeProfile flag picks the icon.
                 _detail = value;
                 if (_detail.IsHomeProfile)
-                    imageTextControl1.DisplayImage = Utility.LoadImage("DraraRexResources.Images.LocationHome.png");
+                    imageTextPrompt.DisplayImage = Utility.LoadImage("DraraRexResources.Images.LocationHome.png");
                 else
-                    imageTextControl1.DisplayImage = Utility.LoadImage("DraraRexResources.Images.LocationAway.png");
+                    imageTextPrompt.DisplayImage = Utility.LoadImage("DraraRexResources.Images.LocationAway.png");
             }
         }
 
@@ -64,7 +64,7 @@ namespace DraraRex.Controls
         public SelectProviderControl()
         {
             InitializeComponent();
-            imageTextControl1.DisplayText = Utility.LoadString("SelectProvider");
+            imageTextPrompt.DisplayText = Utility.LoadString("SelectProvider");
         }
 
         /// <summary>

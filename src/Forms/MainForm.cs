@@ -90,7 +90,7 @@ namespace DraraRex.Forms
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.MainMenu mainMenuPageOne;
         private System.Windows.Forms.MenuItem menuPageOneSelect;
-        private System.Windows.Forms.MenuItem menuItem2;
+        private System.Windows.Forms.MenuItem menuPageOneMenu;
         private System.Windows.Forms.MainMenu mainMenuWelcome;
         private System.Windows.Forms.MenuItem menuWelcomeExit;
         private System.Windows.Forms.MenuItem menuWelcomeNext;
@@ -118,7 +118,7 @@ namespace DraraRex.Forms
         private System.Windows.Forms.MenuItem menuSearchDone;
         private System.Windows.Forms.MainMenu mainMenuListings;
         private System.Windows.Forms.MenuItem menuListingsBack;
-        private System.Windows.Forms.MenuItem menuItem3;
+        private System.Windows.Forms.MenuItem menuListingsMenu;
         private System.Windows.Forms.MenuItem menuListingsRemind;
         private System.Windows.Forms.MenuItem menuListingsViewPrograms;
         private System.Windows.Forms.MenuItem menuListingsAddFavorites;
@@ -126,7 +126,7 @@ namespace DraraRex.Forms
         private System.Windows.Forms.MenuItem menuListingsHelp;
         private System.Windows.Forms.MainMenu mainMenuProgramDetail;
         private System.Windows.Forms.MenuItem menuProgramDetailBack;
-        private System.Windows.Forms.MenuItem menuItem4;
+        private System.Windows.Forms.MenuItem menuProgramDetailMenu;
         private System.Windows.Forms.MenuItem menuProgramDetailRemind;
         private System.Windows.Forms.MenuItem menuProgramDetailForward;
         private System.Windows.Forms.MenuItem menuProgramDetailAddFavorite;
@@ -2186,7 +2186,7 @@ namespace DraraRex.Forms
         {
             this.mainMenuPageOne = new System.Windows.Forms.MainMenu();
             this.menuPageOneSelect = new System.Windows.Forms.MenuItem();
-            this.menuItem2 = new System.Windows.Forms.MenuItem();
+            this.menuPageOneMenu = new System.Windows.Forms.MenuItem();
             this.menuPageOneHelp = new System.Windows.Forms.MenuItem();
             this.menuPageOneAboutGARLATO = new System.Windows.Forms.MenuItem();
             this.mainMenuWelcome = new System.Windows.Forms.MainMenu();
@@ -2214,7 +2214,7 @@ namespace DraraRex.Forms
             this.menuSearchDone = new System.Windows.Forms.MenuItem();
             this.mainMenuListings = new System.Windows.Forms.MainMenu();
             this.menuListingsBack = new System.Windows.Forms.MenuItem();
-            this.menuItem3 = new System.Windows.Forms.MenuItem();
+            this.menuListingsMenu = new System.Windows.Forms.MenuItem();
             this.menuListingsRemind = new System.Windows.Forms.MenuItem();
             this.menuListingsViewPrograms = new System.Windows.Forms.MenuItem();
             this.menuListingsAddFavorites = new System.Windows.Forms.MenuItem();
@@ -2225,7 +2225,7 @@ namespace DraraRex.Forms
             this.menuListingsExit = new System.Windows.Forms.MenuItem();
             this.mainMenuProgramDetail = new System.Windows.Forms.MainMenu();
             this.menuProgramDetailBack = new System.Windows.Forms.MenuItem();
-            this.menuItem4 = new System.Windows.Forms.MenuItem();
+            this.menuProgramDetailMenu = new System.Windows.Forms.MenuItem();
             this.menuProgramDetailRemind = new System.Windows.Forms.MenuItem();
             this.menuProgramDetailAddFavorite = new System.Windows.Forms.MenuItem();
             this.menuProgramDetailForward = new System.Windows.Forms.MenuItem();
@@ -2242,18 +2242,18 @@ namespace DraraRex.Forms
             // mainMenuPageOne
             // 
             this.mainMenuPageOne.MenuItems.Add(this.menuPageOneSelect);
-            this.mainMenuPageOne.MenuItems.Add(this.menuItem2);
+            this.mainMenuPageOne.MenuItems.Add(this.menuPageOneMenu);
             // 
             // menuPageOneSelect
             // 
             this.menuPageOneSelect.Text = "Back";
             this.menuPageOneSelect.Click += new System.EventHandler(this.menuPageOneSelect_Click);
             // 
-            // menuItem2
+            // menuPageOneMenu
             // 
-            this.menuItem2.MenuItems.Add(this.menuPageOneHelp);
-            this.menuItem2.MenuItems.Add(this.menuPageOneAboutGARLATO);
-            this.menuItem2.Text = "Menu";
+            this.menuPageOneMenu.MenuItems.Add(this.menuPageOneHelp);
+            this.menuPageOneMenu.MenuItems.Add(this.menuPageOneAboutGARLATO);
+            this.menuPageOneMenu.Text = "Menu";
             // 
             // menuPageOneHelp
             // 
@@ -2382,25 +2382,25 @@ namespace DraraRex.Forms
             // mainMenuListings
             // 
             this.mainMenuListings.MenuItems.Add(this.menuListingsBack);
-            this.mainMenuListings.MenuItems.Add(this.menuItem3);
+            this.mainMenuListings.MenuItems.Add(this.menuListingsMenu);
             // 
             // menuListingsBack
             // 
             this.menuListingsBack.Text = "Back";
             this.menuListingsBack.Click += new System.EventHandler(this.menuListingsBack_Click);
             // 
-            // menuItem3
+            // menuListingsMenu
             // 
-            this.menuItem3.MenuItems.Add(this.menuListingsRemind);
-            this.menuItem3.MenuItems.Add(this.menuListingsViewPrograms);
-            this.menuItem3.MenuItems.Add(this.menuListingsAddFavorites);
-            this.menuItem3.MenuItems.Add(this.menuListingsNextDay);
-            this.menuItem3.MenuItems.Add(this.menuListingsSearch);
-            this.menuItem3.MenuItems.Add(this.menuListingsHelp);
-            this.menuItem3.MenuItems.Add(this.menuListingsMain);
-            this.menuItem3.MenuItems.Add(this.menuListingsExit);
-            this.menuItem3.Text = "Menu";
-            this.menuItem3.Popup += new System.EventHandler(this.MenuListings_Popup);
+            this.menuListingsMenu.MenuItems.Add(this.menuListingsRemind);
+            this.menuListingsMenu.MenuItems.Add(this.menuListingsViewPrograms);
+            this.menuListingsMenu.MenuItems.Add(this.menuListingsAddFavorites);
+            this.menuListingsMenu.MenuItems.Add(this.menuListingsNextDay);
+            this.menuListingsMenu.MenuItems.Add(this.menuListingsSearch);
+            this.menuListingsMenu.MenuItems.Add(this.menuListingsHelp);
+            this.menuListingsMenu.MenuItems.Add(this.menuListingsMain);
+            this.menuListingsMenu.MenuItems.Add(this.menuListingsExit);
+            this.menuListingsMenu.Text = "Menu";
+            this.menuListingsMenu.Popup += new System.EventHandler(this.MenuListings_Popup);
             // 
             // menuListingsRemind
             // 
@@ -2445,24 +2445,24 @@ namespace DraraRex.Forms
             // mainMenuProgramDetail
             // 
             this.mainMenuProgramDetail.MenuItems.Add(this.menuProgramDetailBack);
-            this.mainMenuProgramDetail.MenuItems.Add(this.menuItem4);
+            this.mainMenuProgramDetail.MenuItems.Add(this.menuProgramDetailMenu);
             // 
             // menuProgramDetailBack
             // 
             this.menuProgramDetailBack.Text = "Back";
             this.menuProgramDetailBack.Click += new System.EventHandler(this.menuItemDone_Click);
             // 
-            // menuItem4
+            // menuProgramDetailMenu
             // 
-            this.menuItem4.MenuItems.Add(this.menuProgramDetailRemind);
-            this.menuItem4.MenuItems.Add(this.menuProgramDetailAddFavorite);
-            this.menuItem4.MenuItems.Add(this.menuProgramDetailForward);
-            this.menuItem4.MenuItems.Add(this.menuProgramDetailSearch);
-            this.menuItem4.MenuItems.Add(this.menuProgramDetailHelp);
-            this.menuItem4.MenuItems.Add(this.menuProgramDetailMain);
-            this.menuItem4.MenuItems.Add(this.menuProgramDetail_Exit);
-            this.menuItem4.Text = "Menu";
-            this.menuItem4.Popup += new System.EventHandler(this.menuProgramDetail_Popup);
+            this.menuProgramDetailMenu.MenuItems.Add(this.menuProgramDetailRemind);
+            this.menuProgramDetailMenu.MenuItems.Add(this.menuProgramDetailAddFavorite);
+            this.menuProgramDetailMenu.MenuItems.Add(this.menuProgramDetailForward);
+            this.menuProgramDetailMenu.MenuItems.Add(this.menuProgramDetailSearch);
+            this.menuProgramDetailMenu.MenuItems.Add(this.menuProgramDetailHelp);
+            this.menuProgramDetailMenu.MenuItems.Add(this.menuProgramDetailMain);
+            this.menuProgramDetailMenu.MenuItems.Add(this.menuProgramDetail_Exit);
+            this.menuProgramDetailMenu.Text = "Menu";
+            this.menuProgramDetailMenu.Popup += new System.EventHandler(this.menuProgramDetail_Popup);
             // 
             // menuProgramDetailRemind
             // 
