@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using DraraRex.Miscellaneous;
-using MyRoutines = DraraRex.Miscellaneous.Utility;
 
 namespace DraraRex.Controls
 {
@@ -35,14 +34,14 @@ namespace DraraRex.Controls
         protected List<FavoriteChannelItem> Items = new List<FavoriteChannelItem>();
 
 
-        protected int PageUpHeightBase = MyRoutines.ScaleY(10);
-        protected int PageDownHeightBase = MyRoutines.ScaleY(10);
+        protected int PageUpHeightBase = Utility.ScaleY(10);
+        protected int PageDownHeightBase = Utility.ScaleY(10);
 
-        protected int GridHeight = MyRoutines.ScaleY(0); // calculated
-        protected int PageUpHeight = MyRoutines.ScaleY(10);
-        protected int PageDownHeight = MyRoutines.ScaleY(10);
+        protected int GridHeight = Utility.ScaleY(0); // calculated
+        protected int PageUpHeight = Utility.ScaleY(10);
+        protected int PageDownHeight = Utility.ScaleY(10);
 
-        protected int CellHeight = MyRoutines.ScaleY(12);
+        protected int CellHeight = Utility.ScaleY(12);
 
         /// <summary>
         /// Set by CalcGridHeight on every paint, along with the page-bar heights. Keyboard limits
@@ -75,11 +74,11 @@ namespace DraraRex.Controls
         {
             InitializeComponent();
 
-            ImgCheckOff = MyRoutines.LoadImage("DraraRexResources.Images.Check-unsel.png");
-            ImgCheckOn = MyRoutines.LoadImage("DraraRexResources.Images.Check-sel.png");
+            ImgCheckOff = Utility.LoadImage("DraraRexResources.Images.Check-unsel.png");
+            ImgCheckOn = Utility.LoadImage("DraraRexResources.Images.Check-sel.png");
             // A row is the checkbox image plus 2 scaled pixels, leaving room for the image's
             // 1-pixel offset in DrawGrid.
-            CellHeight = ImgCheckOn.Height + MyRoutines.ScaleY(2);
+            CellHeight = ImgCheckOn.Height + Utility.ScaleY(2);
         }
 
         protected override void Dispose(bool disposing)
@@ -323,15 +322,15 @@ namespace DraraRex.Controls
                     // paint item
                     if (item.Selected)
                     {
-                        g.DrawImage(ImgCheckOn, rcCell.X + MyRoutines.ScaleX(1), rcCell.Y + MyRoutines.ScaleY(1));
+                        g.DrawImage(ImgCheckOn, rcCell.X + Utility.ScaleX(1), rcCell.Y + Utility.ScaleY(1));
                     }
                     else
                     {
-                        g.DrawImage(ImgCheckOff, rcCell.X + MyRoutines.ScaleX(1), rcCell.Y + MyRoutines.ScaleY(1));
+                        g.DrawImage(ImgCheckOff, rcCell.X + Utility.ScaleX(1), rcCell.Y + Utility.ScaleY(1));
                     }
                     Rectangle rcText = rcCell;
                     // Text begins 3 scaled pixels past the checkbox image.
-                    rcText.X = rcCell.X + MyRoutines.ScaleX(3) + ImgCheckOff.Width;
+                    rcText.X = rcCell.X + Utility.ScaleX(3) + ImgCheckOff.Width;
                     rcText.Width = rcCell.Right - rcText.X;
 
                     StringBuilder sb = new StringBuilder();

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using DraraRex.Miscellaneous;
-using MyRoutines = DraraRex.Miscellaneous.Utility;
 using DraraRex.Interfaces;
 using DraraRex.Data;
 
@@ -153,12 +152,12 @@ namespace DraraRex.Controls
 
         public void MoveUp()
         {
-            MyRoutines.SelectNextControl(this, false);
+            Utility.SelectNextControl(this, false);
         }
 
         public void MoveDown()
         {
-            MyRoutines.SelectNextControl(this, true);
+            Utility.SelectNextControl(this, true);
         }
 
         #endregion

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using DraraRex.Miscellaneous;
-using MyRoutines = DraraRex.Miscellaneous.Utility;
 using DraraRex.Interfaces;
 
 namespace DraraRex.Controls
