@@ -57,12 +57,12 @@ namespace DraraRex.Controls
             // Centre the first logo between y1 and fixedPt. E.g. y1 18, fixedPt 166, height 60
             // gives 18 + 74 - 30 = 62. A logo that would reach fixedPt is moved up to end one
             // scaled pixel above it.
-            int img = y1 + (fixedPt - y1) / 2 - DraraRexLogo.Height / 2;
-            if (img + DraraRexLogo.Height >= fixedPt)
-                img = fixedPt - DraraRexLogo.Height - Utility.ScaleY(1);
+            int logoTop = y1 + (fixedPt - y1) / 2 - DraraRexLogo.Height / 2;
+            if (logoTop + DraraRexLogo.Height >= fixedPt)
+                logoTop = fixedPt - DraraRexLogo.Height - Utility.ScaleY(1);
 
             // Draw
-            g.DrawImage(DraraRexLogo, this.ClientRectangle.Width / 2 - DraraRexLogo.Width / 2, img);
+            g.DrawImage(DraraRexLogo, this.ClientRectangle.Width / 2 - DraraRexLogo.Width / 2, logoTop);
             // _sf is shared, so its alignment is set again before each DrawString.
             _sf.Alignment = StringAlignment.Far;
             _sf.LineAlignment = StringAlignment.Near;

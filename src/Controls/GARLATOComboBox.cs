@@ -147,12 +147,12 @@ namespace DraraRex.Controls
             this.ResumeLayout(false);
         }
 
-        private void ExpressComboBox_GotFocus(object sender, EventArgs e)
+        private void GARLATOComboBox_GotFocus(object sender, EventArgs e)
         {
             Invalidate();
         }
 
-        private void ExpressComboBox_LostFocus(object sender, EventArgs e)
+        private void GARLATOComboBox_LostFocus(object sender, EventArgs e)
         {
             Invalidate();
         }

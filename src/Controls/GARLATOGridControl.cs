@@ -366,9 +366,9 @@ namespace DraraRex.Controls
 				}
 
 				//Move down a line
-				int km = g.MeasureString("Ag", Constants.FontNormal).ToSize().Height;
-				rc.Y += km;
-				rc.Height -= km;
+				int lineHeight = g.MeasureString("Ag", Constants.FontNormal).ToSize().Height;
+				rc.Y += lineHeight;
+				rc.Height -= lineHeight;
 
 				g.DrawString(ProgramInfoLine(), Constants.FontNormal, Constants.ShadingBrush, rc);
 			}
@@ -646,7 +646,7 @@ namespace DraraRex.Controls
 					left = 0;
 
 					ChannelSourceID csi = Listings.Channels[row+Listings.RowNumber];
-					Channel cw = GetChannel(csi);
+					Channel channel = GetChannel(csi);
 
 					//Selections move faster than we can draw.  If the end
 					//of our line is less than 0, we can't see it, don't draw it
@@ -665,7 +665,7 @@ namespace DraraRex.Controls
 					StringFormat sf = format;
 					sf.Alignment = StringAlignment.Near;
 					sf.LineAlignment = StringAlignment.Center;
-					g.DrawString(cw.Number.ToString(), Constants.FontSmallBold, Constants.WhiteBrush, rcProgram, sf);
+					g.DrawString(channel.Number.ToString(), Constants.FontSmallBold, Constants.WhiteBrush, rcProgram, sf);
 					left += ChannelNumSize;
 
 					rcProgram = new Rectangle(left, top, CallSignSize, CellHeight);
@@ -674,7 +674,7 @@ namespace DraraRex.Controls
 					rcProgram.Width -= Miscellaneous.Utility.ScaleX(4);
 					sf.Alignment = StringAlignment.Near;
 					sf.LineAlignment = StringAlignment.Center;
-					g.DrawString(cw.AltName, Constants.FontSmallBold, Constants.WhiteBrush, rcProgram, sf);
+					g.DrawString(channel.AltName, Constants.FontSmallBold, Constants.WhiteBrush, rcProgram, sf);
 					left += CallSignSize;
 
 					// SegmentSize is derived from the space left after the channel number and call
@@ -702,7 +702,7 @@ namespace DraraRex.Controls
 								highlight = true;
 								SelectedProgram = s;
 								TVGLCurrentInfo info = new TVGLCurrentInfo();
-								info.CurrentChannel = cw;
+								info.CurrentChannel = channel;
 								info.CurrentProgram = s;
 								OnGARLATOCurrentInfo(info);
 								g.FillRectangle(Constants.ShadingBrush, rcProgram);
@@ -812,7 +812,7 @@ namespace DraraRex.Controls
 					left = 0;
 
 					ChannelSourceID csi = Listings.Channels[row+Listings.RowNumber];
-					Channel cw = GetChannel(csi);
+					Channel channel = GetChannel(csi);
 
 					//Selections move faster than we can draw.  If the end
 					//of our line is less than 0, we can't see it, don't draw it
@@ -862,7 +862,7 @@ namespace DraraRex.Controls
 					{
 						SelectedProgram = s;
 						TVGLCurrentInfo info = new TVGLCurrentInfo();
-						info.CurrentChannel = cw;
+						info.CurrentChannel = channel;
 						info.CurrentProgram = s;
 						OnGARLATOCurrentInfo(info);
 					}
@@ -967,7 +967,7 @@ namespace DraraRex.Controls
 					left = 0;
 
 					ChannelSourceID csi = Listings.Channels[row+Listings.RowNumber];
-					Channel cw = GetChannel(csi);
+					Channel channel = GetChannel(csi);
 
 					//Selections move faster than we can draw.  If the end
 					//of our line is less than 0, we can't see it, don't draw it
@@ -986,7 +986,7 @@ namespace DraraRex.Controls
 					StringFormat sf = format;
 					sf.Alignment = StringAlignment.Near;
 					sf.LineAlignment = StringAlignment.Center;
-					g.DrawString(cw.Number.ToString(), Constants.FontSmallBold, Constants.WhiteBrush, rcProgram, sf);
+					g.DrawString(channel.Number.ToString(), Constants.FontSmallBold, Constants.WhiteBrush, rcProgram, sf);
 					left += ChannelNumSize;
 
 					rcProgram = new Rectangle(left, top, CallSignSize, CellHeight);
@@ -995,7 +995,7 @@ namespace DraraRex.Controls
 					rcProgram.Width -= Miscellaneous.Utility.ScaleX(4);
 					sf.Alignment = StringAlignment.Near;
 					sf.LineAlignment = StringAlignment.Center;
-					g.DrawString(cw.AltName, Constants.FontSmallBold, Constants.WhiteBrush, rcProgram, sf);
+					g.DrawString(channel.AltName, Constants.FontSmallBold, Constants.WhiteBrush, rcProgram, sf);
 					left += CallSignSize;
 
 					Show s;
@@ -1020,7 +1020,7 @@ namespace DraraRex.Controls
 						bHighlight = true;
 						SelectedProgram = s;
 						TVGLCurrentInfo info = new TVGLCurrentInfo();
-						info.CurrentChannel = cw;
+						info.CurrentChannel = channel;
 						info.CurrentProgram = s;
 						OnGARLATOCurrentInfo(info);
 						g.FillRectangle(Constants.ShadingBrush, rcProgram);
@@ -1219,7 +1219,7 @@ namespace DraraRex.Controls
 				ChannelSourceID csi = Listings.Channels[SelectionRow];
 				if(csi!=null)
 				{
-					int nValue = -1;
+					int showIndex = -1;
 					for (int i=0;i<csi.Shows.Count;i++)
 					{
 						//We're in the correct program if our current time lies between this
@@ -1228,17 +1228,17 @@ namespace DraraRex.Controls
 
 						if(IsProgramSelected(s, TimeSelection))
 						{
-							nValue = i;
+							showIndex = i;
 							break;
 						}
 					}
 
-					if(nValue!=-1)
+					if(showIndex!=-1)
 					{
 						DateTime start = DateCurrentView;
 						DateTime end = start + TimeSpan.FromMinutes(ViewDuration);
 
-						Show s = csi.Shows[nValue];
+						Show s = csi.Shows[showIndex];
 						DateTime startTime = s.StartDate;
 						DateTime stopTime = startTime.AddMinutes(s.Duration);
 
@@ -1249,10 +1249,10 @@ namespace DraraRex.Controls
 						{
 							bPage = true;
 						}
-						else if(nValue < csi.Shows.Count-1)
+						else if(showIndex < csi.Shows.Count-1)
 						{
 							//If the next program starts on or after the end of the view area, we'll page
-							Show next = csi.Shows[nValue+1];
+							Show next = csi.Shows[showIndex+1];
 							if(next.StartDate>=end)
 							{
 								bPage = true;
@@ -1312,7 +1312,7 @@ namespace DraraRex.Controls
 				ChannelSourceID csi = Listings.Channels[SelectionRow];
 				if(csi!=null)
 				{
-					int nValue = -1;
+					int showIndex = -1;
 					for (int i=0;i<csi.Shows.Count;i++)
 					{
 						//We're in the correct program if our current time lies between this
@@ -1321,16 +1321,16 @@ namespace DraraRex.Controls
 
 						if(IsProgramSelected(s, TimeSelection))
 						{
-							nValue = i;
+							showIndex = i;
 							break;
 						}
 					}
 
 					// At the view start nothing further left is on screen, so the view pages
 					// back instead.
-					if(nValue>0 && TimeSelection>DateCurrentView)
+					if(showIndex>0 && TimeSelection>DateCurrentView)
 					{
-						Show s = csi.Shows[nValue-1];
+						Show s = csi.Shows[showIndex-1];
 						// The previous show may begin before the view. The selection is clamped to
 						// the view start so the highlight stays on screen.
 						if(s.StartDate < DateCurrentView)
@@ -1628,9 +1628,9 @@ namespace DraraRex.Controls
 					// Integer pixels per minute. Example: right edge 600 and ColumnsStart 90 give
 					// 510/60 = 8 px per minute, so x = 250 maps to (250-90)/8 = 20 minutes after
 					// the view start.
-					int viewableArea = (ClientRectangle.Right-ColumnsStart)/ViewDuration;
+					int pixelsPerMinute = (ClientRectangle.Right-ColumnsStart)/ViewDuration;
 					//((600-40)/60) == 9.33, that's autoscaled
-					int programLocation = (x-ColumnsStart)/viewableArea;
+					int programLocation = (x-ColumnsStart)/pixelsPerMinute;
 
 					//Minutes program starts in the view range
 					current = current + TimeSpan.FromMinutes(programLocation);
@@ -1889,9 +1889,9 @@ namespace DraraRex.Controls
 			for(int pass=0;pass<maxSearch;pass++)
 			{
 				ChannelSourceID csi = Listings.Channels[pass];
-				Channel cw = GetChannel(csi);
+				Channel channel = GetChannel(csi);
 
-				if(cw.Number==searchFor)
+				if(channel.Number==searchFor)
 				{
 					SelectionRow = pass;
 					this.Invalidate();
@@ -1904,26 +1904,26 @@ namespace DraraRex.Controls
 			{
 				// Channels is indexed by source ID through ChannelSources, the same ordering that
 				// ChannelIndex counts in.
-				Channel cw = Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels[Profile.Instance.CurrentProfile.SelectedServiceProvider.ChannelSources[pass]];
+				Channel channel = Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels[Profile.Instance.CurrentProfile.SelectedServiceProvider.ChannelSources[pass]];
 
-				int channel = cw.Number;
-				if(channel==searchFor)
+				int number = channel.Number;
+				if(number==searchFor)
 				{
 					ChannelIndex = pass;
-					OnGARLATOUpdateListings(cw.SourceID);
+					OnGARLATOUpdateListings(channel.SourceID);
 					return;
 				}
 			}
 			//Start from the beginning to our current position
 			for(int pass=0;pass<=ChannelIndex;pass++)
 			{
-				Channel cw = Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels[Profile.Instance.CurrentProfile.SelectedServiceProvider.ChannelSources[pass]];
+				Channel channel = Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels[Profile.Instance.CurrentProfile.SelectedServiceProvider.ChannelSources[pass]];
 
-				int channel = cw.Number;
-				if(channel==searchFor)
+				int number = channel.Number;
+				if(number==searchFor)
 				{
 					ChannelIndex = pass;
-					OnGARLATOUpdateListings(cw.SourceID);
+					OnGARLATOUpdateListings(channel.SourceID);
 					return;
 				}
 			}

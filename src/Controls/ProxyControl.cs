@@ -97,7 +97,7 @@ namespace DraraRex.Controls
 			ProxyServer=proxyServer;
 			ProxyHandler=proxyHandler;
 			// Gives the server a reference to this control, which carries the delegates above.
-			ProxyServer.form=this;
+			ProxyServer.proxyControl=this;
 			progressBar.Minimum=0;
 			progressBar.Value=0;
 			Update();

@@ -143,12 +143,12 @@ namespace DraraRex.Data
                             show.SeriesID = reader.ReadInt32().ToString();
 
                             long startDate = reader.ReadInt64();
-                            long seconds = reader.ReadInt64();
+                            long milliseconds = reader.ReadInt64();
 
                             show.StartDate = Utility.GARLATODateTimeFromMinutes(startDate);
                             // Integer division truncates. For example, 5,400,000 becomes 90
                             // minutes, but 89,999 becomes 1 minute.
-                            show.Duration = seconds / 1000 / 60; // ms to s to m
+                            show.Duration = milliseconds / 1000 / 60; // ms to s to m
                             show.CycleType = reader.ReadInt32();
                             // This value is read and discarded so the next show starts at the
                             // right byte.

@@ -606,25 +606,25 @@ namespace DraraRex.Miscellaneous
 
 			if (str.Length == 10)
 			{
-				StringBuilder nominc = new StringBuilder();
+				StringBuilder formatted = new StringBuilder();
 
-				nominc.Append(str.Substring(0, 3));
-				nominc.Append("-");
-				nominc.Append(str.Substring(3, 3));
-				nominc.Append("-");
-				nominc.Append(str.Substring(6));
+				formatted.Append(str.Substring(0, 3));
+				formatted.Append("-");
+				formatted.Append(str.Substring(3, 3));
+				formatted.Append("-");
+				formatted.Append(str.Substring(6));
 
-				return nominc.ToString();
+				return formatted.ToString();
 			}
 			else if (str.Length == 7)
 			{
-				StringBuilder nominc = new StringBuilder();
+				StringBuilder formatted = new StringBuilder();
 
-				nominc.Append(str.Substring(0, 3));
-				nominc.Append("-");
-				nominc.Append(str.Substring(3));
+				formatted.Append(str.Substring(0, 3));
+				formatted.Append("-");
+				formatted.Append(str.Substring(3));
 
-				return nominc.ToString();
+				return formatted.ToString();
 			}
 
 			return str;

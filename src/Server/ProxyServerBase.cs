@@ -23,7 +23,7 @@ namespace DraraRex.Server
         /// Static, so the last error from any instance overwrites the others.
         /// </summary>
         protected static string _error_message = string.Empty;
-        public ProxyControl form;
+        public ProxyControl proxyControl;
         public MemoryStream dataStream = null;
         public static bool ConnectionActive = false;
         private bool _Cancel = false;
@@ -203,7 +203,7 @@ namespace DraraRex.Server
                     // setup the size
                     SetTotalSize(totalBytesRead);
 
-                    // copy each chunk and update the form
+                    // copy each chunk and update the progress control
                     int count = 0;
                     foreach (byte[] chunk in bufferList)
                     {
@@ -306,14 +306,14 @@ namespace DraraRex.Server
 
         public void SetTotalSize(int size)
         {
-            // Invoke runs the delegate on the form's thread and waits for it to finish. Nothing is
-            // reported when form is null.
-            if (form != null) form.Invoke(form.delegateSetTotalSize, size);
+            // Invoke runs the delegate on the control's thread and waits for it to finish.
+            // Nothing is reported when proxyControl is null.
+            if (proxyControl != null) proxyControl.Invoke(proxyControl.delegateSetTotalSize, size);
         }
 
         public void SetSizeDownloaded(int size)
         {
-            if (form != null) form.Invoke(form.delegateSetSizeDownloaded, size);
+            if (proxyControl != null) proxyControl.Invoke(proxyControl.delegateSetSizeDownloaded, size);
         }
 
         /// <summary>

@@ -161,24 +161,24 @@ namespace DraraRex.Controls.Rendered_List_Handlers
 				this.RecalcMaxStringWidth(g);
 			}
 
-			Image i = this.IsChecked(ndx) ? this.ImageOn : this.ImageOff;
-			string t = this.Items[ndx];
+			Image image = this.IsChecked(ndx) ? this.ImageOn : this.ImageOff;
+			string text = this.Items[ndx];
 
-			if (i == null) return;
+			if (image == null) return;
 
 			this.ClientRectangleWidth = rc.Width;
 
-			SizeF size = g.MeasureString(t, this._Font);
+			SizeF size = g.MeasureString(text, this._Font);
 
 			// Example: image 13 wide, widest text 60, row 200 wide gives width 77 and xl = 100 -
 			// 38 = 62, lining up images across rows.
 			int xl = rc.X, yt;
 			// center image with text...
-			yt = rc.Y + (rc.Height / 2) - (i.Height / 2) + this._ImageYOffset;
+			yt = rc.Y + (rc.Height / 2) - (image.Height / 2) + this._ImageYOffset;
 
 			if (this.AlignItems == StringAlignment.Center)
 			{
-				int width = i.Width + this._MaxStringWidth + 4;
+				int width = image.Width + this._MaxStringWidth + 4;
 				// adjust for center alignment
 				xl = (rc.Width / 2) - (width / 2);
 			}
@@ -195,14 +195,14 @@ namespace DraraRex.Controls.Rendered_List_Handlers
 				xl += this._ItemOffset;
 			}
 
-			g.DrawImage(i, xl, yt);
-			xl += i.Width + 4;
+			g.DrawImage(image, xl, yt);
+			xl += image.Width + 4;
 
 			// Text is centred vertically on its own, independent of the image's extra Y offset.
 			yt = rc.Y + (rc.Height / 2) - ((int)size.Height / 2);
 
 			Rectangle rcString = new Rectangle(xl, yt, (int)size.Width, (int)size.Height);
-			g.DrawString(t, this._Font, Constants.BlackBrush, rcString);
+			g.DrawString(text, this._Font, Constants.BlackBrush, rcString);
 
 			if (controlHasFocus && ndx == this._Index && this._RenderFocusAs == RenderFocusType.Rectangle)
 			{
