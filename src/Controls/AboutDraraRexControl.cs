@@ -66,7 +66,7 @@ namespace DraraRex.Controls
             // _sf is shared, so its alignment is set again before each DrawString.
             _sf.Alignment = StringAlignment.Far;
             _sf.LineAlignment = StringAlignment.Near;
-            g.DrawString("Version 2.0.24", Constants.FontNormal, Constants.RedBrush, verPtRect, _sf);
+            g.DrawString("Version " + Constants.AppVersion, Constants.FontNormal, Constants.RedBrush, verPtRect, _sf);
             g.DrawImage(DranerelLogo, this.ClientRectangle.Width / 2 - DranerelLogo.Width / 2, fixedPt);
 
             r.Y = fixedPt + DranerelLogo.Height;

@@ -1427,7 +1427,7 @@ namespace DraraRex.Controls
 		public void CategoryMoveLeft()
 		{
 			int i = (int)Category;
-			if((int)Category==0)
+			if(Category==Categories.All)
 				Category = Categories.Kids;
 			else
 				Category = (Categories)(--i);
@@ -1473,7 +1473,7 @@ namespace DraraRex.Controls
 		{
 			// For All, paging changes the starting channel and reloads. Other categories page
 			// their existing result sets and only redraw.
-			if((int)Category==0)
+			if(Category==Categories.All)
 			{
 				string csi = GetPageUpChannel();
 				if(csi.Length>0)
@@ -1496,7 +1496,7 @@ namespace DraraRex.Controls
 
 		protected void ActionPageDown()
 		{
-			if((int)Category==0)
+			if(Category==Categories.All)
 			{
 				string csi = GetPageDownChannel();
 				if(csi.Length>0)

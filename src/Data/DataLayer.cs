@@ -72,7 +72,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder s = new StringBuilder();
-            s.Append(global::DraraRex.Miscellaneous.Utility.Properties["baseurl"]);
+            s.Append(global::DraraRex.Miscellaneous.Utility.Properties[Constants.BaseURLLabel]);
             // Register is set only by Initialize, so Initialize must run before this to pick the
             // right page.
             if (Register)
@@ -151,7 +151,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder s = new StringBuilder();
-            s.Append(global::DraraRex.Miscellaneous.Utility.Properties["baseurl"]);
+            s.Append(global::DraraRex.Miscellaneous.Utility.Properties[Constants.BaseURLLabel]);
             s.Append("friend.asp");
             return s;
         }
@@ -246,7 +246,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder s = new StringBuilder();
-            s.Append(global::DraraRex.Miscellaneous.Utility.Properties["baseurl"]);
+            s.Append(global::DraraRex.Miscellaneous.Utility.Properties[Constants.BaseURLLabel]);
             s.Append("reserve.asp");
             return s;
         }
@@ -359,7 +359,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder s = new StringBuilder();
-            s.Append(global::DraraRex.Miscellaneous.Utility.Properties["baseurl"]);
+            s.Append(global::DraraRex.Miscellaneous.Utility.Properties[Constants.BaseURLLabel]);
             s.Append("defaultadv/defaultadv.aspx");
             return s;
         }
@@ -444,7 +444,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder s = new StringBuilder();
-            s.Append(global::DraraRex.Miscellaneous.Utility.Properties["baseurl"]);
+            s.Append(global::DraraRex.Miscellaneous.Utility.Properties[Constants.BaseURLLabel]);
             s.Append("dladv2/dladv2.aspx");
             return s;
         }

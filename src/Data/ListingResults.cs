@@ -148,7 +148,7 @@ namespace DraraRex.Data
 
             // The page name is appended directly, so baseurl must already end with the path
             // separator.
-            sb.Append(Utility.Properties["baseurl"]);
+            sb.Append(Utility.Properties[Constants.BaseURLLabel]);
             sb.Append("entry.asp");
 
             return sb;

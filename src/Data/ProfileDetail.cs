@@ -158,7 +158,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder strBuilder = new StringBuilder();
-            strBuilder.Append(Utility.Properties["baseurl"]);
+            strBuilder.Append(Utility.Properties[Constants.BaseURLLabel]);
             strBuilder.Append("service.asp");
             return strBuilder;
         }

@@ -192,7 +192,7 @@ namespace DraraRex.Data
             StringBuilder sb = new StringBuilder();
 
             // baseurl is used as a prefix with no separator added, so it must end with one.
-            sb.Append(Utility.Properties["baseurl"]);
+            sb.Append(Utility.Properties[Constants.BaseURLLabel]);
             sb.Append("search.asp");
 
             return sb;

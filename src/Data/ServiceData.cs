@@ -139,7 +139,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder strBuilder = new StringBuilder();
-            strBuilder.Append(Utility.Properties["baseurl"]);
+            strBuilder.Append(Utility.Properties[Constants.BaseURLLabel]);
             strBuilder.Append("lineup.asp");
             return strBuilder;
         }
@@ -430,7 +430,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder strBuilder = new StringBuilder();
-            strBuilder.Append(Utility.Properties["baseurl"]);
+            strBuilder.Append(Utility.Properties[Constants.BaseURLLabel]);
             strBuilder.Append("pgmDetail.asp");
             return strBuilder;
         }
@@ -500,7 +500,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder strBuilder = new StringBuilder();
-            strBuilder.Append(Utility.Properties["baseurl"]);
+            strBuilder.Append(Utility.Properties[Constants.BaseURLLabel]);
             strBuilder.Append("general.asp");
             return strBuilder;
         }

@@ -63,7 +63,7 @@ namespace DraraRex.Data
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.Append(Utility.Properties["baseurl"]);
+            sb.Append(Utility.Properties[Constants.BaseURLLabel]);
             sb.Append("reserveList.asp");
 
             return sb;

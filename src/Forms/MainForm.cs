@@ -703,7 +703,7 @@ namespace DraraRex.Forms
                     }
                     // The help text is a format string. Its placeholders take the version string
                     // and Utility.PhoneNumber.
-                    message = String.Format(Utility.LoadString("Help_MainMenu"), "2.0.24", Utility.PhoneNumber);
+                    message = String.Format(Utility.LoadString("Help_MainMenu"), Constants.AppVersion, Utility.PhoneNumber);
                     this.ctrlDetailViewer.BringToFront();
                     this.ctrlDetailViewer.Initialize("HELP", message);
                     this.ctrlDetailViewer.Visible = true;

@@ -69,13 +69,13 @@ namespace DraraRex.Miscellaneous
             try
             {
                 // default properties
-                Properties.Add("baseurl", "http://mobiletest.listings.example/micro/");
-                Properties.Add("hotlist_movies_url", "http://content.listings.example/movies/ontv/rss.xml?id=partner");
-                Properties.Add("hotlist_shows_url", "http://content.listings.example/tv/hotlist/rss.xml?id=partner");
-                Properties.Add("news_entertainment_url", "http://community.listings.example/rssthreads.jspa?forumID=700000044&fulltext=showall");
-                Properties.Add("news_insider_url", "http://content.listings.example/news/insider/rss.xml?id=partner");
-                Properties.Add("news_soapnews_url", "http://community.listings.example/rssthreads.jspa?forumID=700000047&fulltext=showall");
-                Properties.Add("news_watercooler_url", "http://community.listings.example/rssthreads.jspa?categoryID=700000007&fulltext=showall");
+                Properties.Add(Constants.BaseURLLabel, "http://mobiletest.listings.example/micro/");
+                Properties.Add(Constants.HotListMoviesLabel, Constants.DefaultHotListMoviesURL);
+                Properties.Add(Constants.HotListShowsLabel, Constants.DefaultHotListShowsURL);
+                Properties.Add(Constants.NewsEntertainmentLabel, Constants.DefaultNewsEntertainmentURL);
+                Properties.Add(Constants.NewsInsiderLabel, Constants.DefaultNewsInsiderURL);
+                Properties.Add(Constants.NewsSoapNewsLabel, Constants.DefaultNewsSoapNewsURL);
+                Properties.Add(Constants.NewsWaterCoolerLabel, Constants.DefaultNewsWaterCoolerURL);
 
                 //Attempt to load properties file, its values override the defaults
                 string fileName = MakeLocalFilename("properties.dat");
