@@ -140,7 +140,7 @@ namespace DraraRex.Controls
             AddTimeZoneAbbreviation(sbTime);
 
             Rectangle rcTime = this.ClientRectangle;
-            rcTime.X = rcTime.X + Utility.ScaleX(2); ;
+            rcTime.X = rcTime.X + Utility.ScaleX(2);
             
             g.DrawString(sbTime.ToString(), Constants.FontNormal, Constants.BlackBrush, rcTime, _sf);
 

@@ -380,7 +380,6 @@ namespace DraraRex.Controls
             StringBuilder builderToAdd = new StringBuilder();
             StringBuilder builderToRemove = new StringBuilder();
             bool didChange = false;
-            int index = 0;
             foreach (FavoriteChannelItem item in Items)
             {
                 if (item.Channel.Favorite != item.Selected)
@@ -401,7 +400,6 @@ namespace DraraRex.Controls
                     // Committed only after the channel was put in the add or remove list.
                     item.Channel.Favorite = item.Selected;
                 }
-                index++;
             }
 
             

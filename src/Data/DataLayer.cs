@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using DraraRex.Interfaces;
 using DraraRex.Miscellaneous;
+using DraraRex.Server;
 
 
 namespace DraraRex.Data
@@ -65,14 +66,14 @@ namespace DraraRex.Data
                     sbConfig.Append("awayserviceid=").Append(Profile.Instance.AwayDetail.SelectedServiceID).Append("\n");
                 }
             }
-            global::DraraRex.Server.ProxyServerBase.AppendDefaultServerPostKeyValuePairs(sbConfig, Profile.Instance.PhoneNumber);
+            ProxyServerBase.AppendDefaultServerPostKeyValuePairs(sbConfig, Profile.Instance.PhoneNumber);
             ConfigString = sbConfig;
         }
 
         public StringBuilder GetURL()
         {
             StringBuilder s = new StringBuilder();
-            s.Append(global::DraraRex.Miscellaneous.Utility.Properties[Constants.BaseURLLabel]);
+            s.Append(Utility.Properties[Constants.BaseURLLabel]);
             // Register is set only by Initialize, so Initialize must run before this to pick the
             // right page.
             if (Register)
@@ -151,14 +152,14 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder s = new StringBuilder();
-            s.Append(global::DraraRex.Miscellaneous.Utility.Properties[Constants.BaseURLLabel]);
+            s.Append(Utility.Properties[Constants.BaseURLLabel]);
             s.Append("friend.asp");
             return s;
         }
 
         public StringBuilder GetPostData()
         {
-            StringBuilder s = global::DraraRex.Server.ProxyServerBase.GetDefaultServerPostData(Profile.Instance.PhoneNumber);
+            StringBuilder s = ProxyServerBase.GetDefaultServerPostData(Profile.Instance.PhoneNumber);
             // Fields are positional, so the free-text message and title are escaped to keep any
             // comma in them from shifting the fields. Each value here becomes one field.
             s.Append(",");
@@ -169,8 +170,8 @@ namespace DraraRex.Data
             s.Append(StartDateTime).Append(",");
             // The literal 0 fills a fixed slot between the end time and the message.
             s.Append(EndDateTime).Append(",0,");
-            s.Append(global::DraraRex.Server.ProxyServerBase.EscapePostField(Message)).Append(",");
-            s.Append(global::DraraRex.Server.ProxyServerBase.EscapePostField(Title));
+            s.Append(ProxyServerBase.EscapePostField(Message)).Append(",");
+            s.Append(ProxyServerBase.EscapePostField(Title));
             return s;
         }
 
@@ -246,14 +247,14 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder s = new StringBuilder();
-            s.Append(global::DraraRex.Miscellaneous.Utility.Properties[Constants.BaseURLLabel]);
+            s.Append(Utility.Properties[Constants.BaseURLLabel]);
             s.Append("reserve.asp");
             return s;
         }
 
         public StringBuilder GetPostData()
         {
-            StringBuilder s = global::DraraRex.Server.ProxyServerBase.GetDefaultServerPostData(Profile.Instance.PhoneNumber);
+            StringBuilder s = ProxyServerBase.GetDefaultServerPostData(Profile.Instance.PhoneNumber);
             // The doubled comma leaves an empty field before the reason code. A typical tail looks
             // like ",,2,cs,pid,sid,start,end,1,0,30,,Title".
             s.Append(",,");
@@ -283,7 +284,7 @@ namespace DraraRex.Data
             else
                 s.Append("15");
             s.Append(",,");
-            s.Append(global::DraraRex.Server.ProxyServerBase.EscapePostField(ProgramTitle));
+            s.Append(ProxyServerBase.EscapePostField(ProgramTitle));
             return s;
         }
 
@@ -343,7 +344,7 @@ namespace DraraRex.Data
             if ((DateTime.Now - DateLastLoaded).TotalHours < 24)
                 return false;
             // Displays with DPIx of 2 or more request 215x34. Others request 305x64.
-            if (global::DraraRex.Miscellaneous.Utility.DPIx >= 2)
+            if (Utility.DPIx >= 2)
             {
                 Width = 215;
                 Height = 34;
@@ -359,7 +360,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder s = new StringBuilder();
-            s.Append(global::DraraRex.Miscellaneous.Utility.Properties[Constants.BaseURLLabel]);
+            s.Append(Utility.Properties[Constants.BaseURLLabel]);
             s.Append("defaultadv/defaultadv.aspx");
             return s;
         }
@@ -368,7 +369,7 @@ namespace DraraRex.Data
         {
             // GetPostData sends the current Width and Height followed by a trailing comma. Before
             // any successful Initialize, both are -1.
-            StringBuilder s = global::DraraRex.Server.ProxyServerBase.GetDefaultServerPostData(Profile.Instance.PhoneNumber);
+            StringBuilder s = ProxyServerBase.GetDefaultServerPostData(Profile.Instance.PhoneNumber);
             s.Append(",");
             s.Append(Width.ToString()).Append(",");
             s.Append(Height.ToString()).Append(",");
@@ -444,7 +445,7 @@ namespace DraraRex.Data
         public StringBuilder GetURL()
         {
             StringBuilder s = new StringBuilder();
-            s.Append(global::DraraRex.Miscellaneous.Utility.Properties[Constants.BaseURLLabel]);
+            s.Append(Utility.Properties[Constants.BaseURLLabel]);
             s.Append("dladv2/dladv2.aspx");
             return s;
         }
@@ -453,7 +454,7 @@ namespace DraraRex.Data
         {
             // This variant passes an extra fixed argument to the default post data, and the
             // literal 1 that follows is a fixed field before the sizes.
-            StringBuilder s = global::DraraRex.Server.ProxyServerBase.GetDefaultServerPostData(Profile.Instance.PhoneNumber, "V1@VZW");
+            StringBuilder s = ProxyServerBase.GetDefaultServerPostData(Profile.Instance.PhoneNumber, "V1@VZW");
             s.Append(",1,");
             s.Append(Width.ToString()).Append(",");
             s.Append(Height.ToString()).Append(",");

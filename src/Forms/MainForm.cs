@@ -1482,7 +1482,7 @@ namespace DraraRex.Forms
             {
                 // ProfileName fills the {0} placeholder, so the question names the home or away
                 // profile.
-                string message = string.Format("Are you sure you want to change your {0} Service Provider for TV Guide Mobile?", Profile.Instance.CurrentProfile.ProfileName.ToString());
+                string message = string.Format("Are you sure you want to change your {0} Service Provider for TV Guide Mobile?", Profile.Instance.CurrentProfile.ProfileName);
                 if (Utility.DisplayQuestion(message, MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button1) == DialogResult.No)
                 {
                     Profile.Instance.CurrentProfile.ProfileZIP = ctrlLocation.SavedZIP;

@@ -109,8 +109,7 @@ namespace DraraRex.Miscellaneous
         /// </summary>
         public static string CalcPreferencesFileName(string channelName)
         {
-            string fileName = "";
-            fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
+            string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
             if (!fileName.EndsWith("\\"))
                 fileName += "\\";
             fileName += "prefs\\";
@@ -124,8 +123,7 @@ namespace DraraRex.Miscellaneous
 
         public static string GetPreferencesFolder()
         {
-            string fileName = "";
-            fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
+            string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
             if (!fileName.EndsWith("\\"))
                 fileName += "\\";
             fileName += "prefs\\";
@@ -135,8 +133,7 @@ namespace DraraRex.Miscellaneous
 
         public static string CalcCacheFileName(string channelName)
         {
-            string fileName = "";
-            fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
+            string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
             if (!fileName.EndsWith("\\"))
                 fileName += "\\";
             fileName += "cache\\";
@@ -150,8 +147,7 @@ namespace DraraRex.Miscellaneous
 
         public static string GetCacheFileFolder()
         {
-            string fileName = "";
-            fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
+            string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
             if (!fileName.EndsWith("\\"))
                 fileName += "\\";
             fileName += "cache\\";
@@ -161,8 +157,7 @@ namespace DraraRex.Miscellaneous
 
         public static string CalcCatalogFileName(string channelName)
         {
-            string fileName = "";
-            fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
+            string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
             if (!fileName.EndsWith("\\"))
                 fileName += "\\";
             fileName += "catalog\\";
@@ -176,8 +171,7 @@ namespace DraraRex.Miscellaneous
 
         public static string GetCatalogFolder()
         {
-            string fileName = "";
-            fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
+            string fileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
             if (!fileName.EndsWith("\\"))
                 fileName += "\\";
             fileName += "catalog\\";

@@ -144,7 +144,7 @@ namespace DraraRex.Miscellaneous
 				dt = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, minutes, 0, 0, DateTimeKind.Local);
 			}
 
-            return (long)((TimeSpan)dt.Subtract(dtStart)).TotalMilliseconds;
+            return (long)dt.Subtract(dtStart).TotalMilliseconds;
 		}
 
         public static DateTime GARLATODateTimeFromMilliseconds(long ms)
@@ -181,9 +181,7 @@ namespace DraraRex.Miscellaneous
         /// </summary>
         public static string MakeLocalFilename(string fileName)
         {
-            string dir = "";
-
-            dir = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
+            string dir = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName);
 
             if (!dir.EndsWith("\\"))
                 dir += "\\";
@@ -645,11 +643,10 @@ namespace DraraRex.Miscellaneous
 		{
 			StringBuilder builder = new StringBuilder();
 			char ch;
-			string work = strStart;
 
-			for (int i = 0; i < work.Length; i++)
+			for (int i = 0; i < strStart.Length; i++)
 			{
-				ch = work[i];
+				ch = strStart[i];
 
 				if (ch >= '0' && ch <= '9')
 				{
