@@ -14,7 +14,7 @@ using Xunit;
 namespace DraraRex.Tests
 {
     /// <summary>
-    /// The rules of the screens that the jobs rest on.
+    /// The rules of the screens.
     /// </summary>
     [Collection("ui")]
     public class ControlRuleTests

@@ -14,7 +14,7 @@ using Xunit;
 namespace DraraRex.Tests
 {
     /// <summary>
-    /// The rules and error paths of the data layer that the jobs rest on.
+    /// The rules and error paths of the data layer.
     /// </summary>
     [Collection("ui")]
     public class DataRuleTests

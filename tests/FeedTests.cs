@@ -12,7 +12,7 @@ using Xunit;
 namespace DraraRex.Tests
 {
     /// <summary>
-    /// Jobs 13 and 14: the hot list and news feeds and their stories.
+    /// The hot list and news feeds and their stories.
     /// </summary>
     [Collection("ui")]
     public class FeedTests

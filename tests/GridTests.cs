@@ -12,7 +12,7 @@ using Xunit;
 namespace DraraRex.Tests
 {
     /// <summary>
-    /// Jobs 4 to 10 and 22: the listings grid and what is reached from it.
+    /// The listings grid and what is reached from it.
     /// </summary>
     [Collection("ui")]
     public class GridTests

@@ -14,7 +14,7 @@ using Xunit;
 namespace DraraRex.Tests
 {
     /// <summary>
-    /// Jobs 3, 19, 20 and 21: the main page, help and about, Back, and a request in flight.
+    /// The main page, help and about, Back, and a request in flight.
     /// </summary>
     [Collection("ui")]
     public class NavigationTests

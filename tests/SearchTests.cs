@@ -10,7 +10,7 @@ using Xunit;
 namespace DraraRex.Tests
 {
     /// <summary>
-    /// Jobs 11 and 12: search by title, keyword and date/time.
+    /// Search by title, keyword and date/time.
     /// </summary>
     [Collection("ui")]
     public class SearchTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace DraraRex.Tests
 {
     /// <summary>
-    /// Jobs 15 to 18: the settings screens.
+    /// The settings screens.
     /// </summary>
     [Collection("ui")]
     public class SettingsTests

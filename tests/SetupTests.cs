@@ -10,7 +10,7 @@ using Xunit;
 namespace DraraRex.Tests
 {
     /// <summary>
-    /// Jobs 1 and 2: the start and the first-time setup.
+    /// The start and the first-time setup.
     /// </summary>
     [Collection("ui")]
     public class SetupTests
