@@ -280,7 +280,7 @@ namespace DraraRex.Tests
             Assert.Equal(new DateTime(2026, 3, 5, 14, 0, 0), Utility.GARLATORoundDateTime(dt.AddMinutes(-35)));
             Assert.Equal(dt, Utility.GARLATODateTimeFromMilliseconds(Utility.GARLATODateTime(dt)));
             Assert.Equal(Utility.GARLATODateTime(Utility.GARLATORoundDateTime(dt)), Utility.GARLATODateTime(dt, true));
-            Assert.Equal(new DateTime(1970, 1, 1, 0, 1, 0), Utility.GARLATODateTimeFromMinutes(90000L));
+            Assert.Equal(new DateTime(1970, 1, 1, 0, 1, 0), Utility.GARLATODateTimeFromMillisecondsToMinute(90000L));
 
             Assert.Equal("5551234567", Utility.FormatPhoneNumberRaw("1 (555) 123-4567"));
             Assert.Equal("555-123-4567", Utility.FormatPhoneNumberDisplay("15551234567"));

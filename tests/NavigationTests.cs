@@ -48,7 +48,7 @@ namespace DraraRex.Tests
                 app.Click("menuStoryDone");
 
                 Assert.Equal(MainForm.ViewModes.PageOne, app.View);
-                app.Click("menuPageOneSelect");
+                app.Click("menuPageOneBack");
                 Assert.True(app.Form.IsDisposed);
             }
         }

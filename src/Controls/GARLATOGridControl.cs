@@ -737,9 +737,9 @@ namespace DraraRex.Controls
 							if (size.Width > rcProgram.Width)
 							{
 								Rectangle fadeOut = rcProgram;
-								SizeF sizef2 = g.MeasureString(Ellipses, Constants.FontSmall);
-								Size size2 = sizef2.ToSize();
-								fadeOut.Width = size2.Width;
+								SizeF ellipsisSizeF = g.MeasureString(Ellipses, Constants.FontSmall);
+								Size ellipsisSize = ellipsisSizeF.ToSize();
+								fadeOut.Width = ellipsisSize.Width;
 								fadeOut.X = rcProgram.Right-fadeOut.Width;
 								if(highlight)
 									g.FillRectangle(Constants.ShadingBrush, fadeOut);

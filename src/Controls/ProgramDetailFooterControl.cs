@@ -69,19 +69,19 @@ namespace DraraRex.Controls
 			StringFormat sf=new StringFormat();
 			g.Clear(Color.Black);
 			string text=string.Empty;
-			Image img2,img1;
+			Image remindImage,forwardImage;
 			// The focused button gets its highlighted image. Remind offers CANCEL REMIND when a
 			// reminder already exists.
 			if(ForwardFocused)
 			{
-				img1=imgForwardFocused;
-				img2=imgRemind;
+				forwardImage=imgForwardFocused;
+				remindImage=imgRemind;
 				text="FORWARD TO FRIEND";
 			}
 			else
 			{
-				img1=imgForward;
-				img2=imgRemindFocused;
+				forwardImage=imgForward;
+				remindImage=imgRemindFocused;
 				if(CurrentShow.HasRemind)
 					text="CANCEL REMIND";
 				else
@@ -90,15 +90,15 @@ namespace DraraRex.Controls
 			int y=ClientRectangle.Top+Utility.ScaleY(2);
 			// The two buttons flank the centre line, with 1 scaled unit between each button and
 			// the centre.
-			int x=ClientRectangle.Width/2-Utility.ScaleX(1)-img2.Width;
-			g.DrawImage(img2,x,y);
+			int x=ClientRectangle.Width/2-Utility.ScaleX(1)-remindImage.Width;
+			g.DrawImage(remindImage,x,y);
 			// These hit rectangles exist only after a paint, and they follow the current layout.
-			rcRemind=new Rectangle(x,y,img2.Width,img2.Height);
+			rcRemind=new Rectangle(x,y,remindImage.Width,remindImage.Height);
 			x=ClientRectangle.Width/2+Utility.ScaleX(1);
-			g.DrawImage(img1,x,y);
-			rcForward=new Rectangle(x,y,img1.Width,img1.Height);
+			g.DrawImage(forwardImage,x,y);
+			rcForward=new Rectangle(x,y,forwardImage.Width,forwardImage.Height);
 			Rectangle rc=ClientRectangle;
-			rc.Y=y+img2.Height+Utility.ScaleY(1);
+			rc.Y=y+remindImage.Height+Utility.ScaleY(1);
 			rc.Height=ClientRectangle.Bottom-rc.Y;
 			sf.Alignment=StringAlignment.Center;
 			sf.LineAlignment=StringAlignment.Center;

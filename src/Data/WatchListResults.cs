@@ -145,7 +145,7 @@ namespace DraraRex.Data
                             long startDate = reader.ReadInt64();
                             long milliseconds = reader.ReadInt64();
 
-                            show.StartDate = Utility.GARLATODateTimeFromMinutes(startDate);
+                            show.StartDate = Utility.GARLATODateTimeFromMillisecondsToMinute(startDate);
                             // Integer division truncates. For example, 5,400,000 becomes 90
                             // minutes, but 89,999 becomes 1 minute.
                             show.Duration = milliseconds / 1000 / 60; // ms to s to m

@@ -89,7 +89,7 @@ namespace DraraRex.Forms
         #region 'Designer Variables'
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.MainMenu mainMenuPageOne;
-        private System.Windows.Forms.MenuItem menuPageOneSelect;
+        private System.Windows.Forms.MenuItem menuPageOneBack;
         private System.Windows.Forms.MenuItem menuPageOneMenu;
         private System.Windows.Forms.MainMenu mainMenuWelcome;
         private System.Windows.Forms.MenuItem menuWelcomeExit;
@@ -1517,7 +1517,7 @@ namespace DraraRex.Forms
                 }
             }
         }
-        private void menuPageOneSelect_Click(object sender, EventArgs e)
+        private void menuPageOneBack_Click(object sender, EventArgs e)
         {
             this.Close();
         }
@@ -2185,7 +2185,7 @@ namespace DraraRex.Forms
         private void InitializeComponent()
         {
             this.mainMenuPageOne = new System.Windows.Forms.MainMenu();
-            this.menuPageOneSelect = new System.Windows.Forms.MenuItem();
+            this.menuPageOneBack = new System.Windows.Forms.MenuItem();
             this.menuPageOneMenu = new System.Windows.Forms.MenuItem();
             this.menuPageOneHelp = new System.Windows.Forms.MenuItem();
             this.menuPageOneAboutGARLATO = new System.Windows.Forms.MenuItem();
@@ -2241,13 +2241,13 @@ namespace DraraRex.Forms
             // 
             // mainMenuPageOne
             // 
-            this.mainMenuPageOne.MenuItems.Add(this.menuPageOneSelect);
+            this.mainMenuPageOne.MenuItems.Add(this.menuPageOneBack);
             this.mainMenuPageOne.MenuItems.Add(this.menuPageOneMenu);
             // 
-            // menuPageOneSelect
+            // menuPageOneBack
             // 
-            this.menuPageOneSelect.Text = "Back";
-            this.menuPageOneSelect.Click += new System.EventHandler(this.menuPageOneSelect_Click);
+            this.menuPageOneBack.Text = "Back";
+            this.menuPageOneBack.Click += new System.EventHandler(this.menuPageOneBack_Click);
             // 
             // menuPageOneMenu
             // 

@@ -162,10 +162,9 @@ namespace DraraRex.Miscellaneous
 		}
 
         /// <summary>
-        /// Takes milliseconds despite the name and drops everything below a whole minute: 90,000 ms
-        /// gives 1970-01-01 00:01.
+        /// Drops everything below a whole minute: 90,000 ms gives 1970-01-01 00:01.
         /// </summary>
-        public static DateTime GARLATODateTimeFromMinutes(long ms)
+        public static DateTime GARLATODateTimeFromMillisecondsToMinute(long ms)
         {
             DateTime dtStart = new DateTime(1970, 1, 1, 0, 0, 0, 0, DateTimeKind.Local);
 
