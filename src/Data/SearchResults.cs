@@ -148,36 +148,13 @@ namespace DraraRex.Data
         }
 
         /// <summary>
-        /// Updates the row number so that the next group
-        /// of rows is retrieved from the server.
-        /// </summary>
-        /// <param name="rows">The number of rows in the 
-        /// current grid configuration.</param>
-        public override void GetNextPage(int rows)
-        {
-            // Advance only while the new start row is still below the number of loaded rows. For
-            // example, RowNumber 20, rows 10 and 25 channels gives 30 >= 25, so no change.
-            if ((RowNumber + rows) >= Channels.Count)
-            {
-                return;
-            }
-            RowNumber += rows;
-        }
-
-        /// <summary>
         /// Updates the row number so that the server response
         /// is the previous group of rows.
         /// </summary>
         /// <param name="rows">The number of rows in the current grid.</param>
         public override void GetPreviousPage(int rows)
         {
-            // Clamped at zero. For example, RowNumber 4 with rows 10 becomes 0, not -6.
-            RowNumber -= rows;
-            
-            if (RowNumber < 0)
-            {
-                RowNumber = 0;
-            }
+            base.GetPreviousPage(rows);
 
             // When paging backwards the server fills the grid up to the end row.
             RowMode = RowModes.EndRow;
