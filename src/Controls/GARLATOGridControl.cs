@@ -1906,8 +1906,7 @@ namespace DraraRex.Controls
 				// ChannelIndex counts in.
 				Channel channel = Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels[Profile.Instance.CurrentProfile.SelectedServiceProvider.ChannelSources[pass]];
 
-				int number = channel.Number;
-				if(number==searchFor)
+				if(channel.Number==searchFor)
 				{
 					ChannelIndex = pass;
 					OnGARLATOUpdateListings(channel.SourceID);
@@ -1919,8 +1918,7 @@ namespace DraraRex.Controls
 			{
 				Channel channel = Profile.Instance.CurrentProfile.SelectedServiceProvider.Channels[Profile.Instance.CurrentProfile.SelectedServiceProvider.ChannelSources[pass]];
 
-				int number = channel.Number;
-				if(number==searchFor)
+				if(channel.Number==searchFor)
 				{
 					ChannelIndex = pass;
 					OnGARLATOUpdateListings(channel.SourceID);
